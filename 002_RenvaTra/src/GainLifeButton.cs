@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Button that carries how many lives to add.
+/// </summary>
+public class GainLifeButton : DefaultButton {
+    public int lifeToGain = 1;
+}

@@ -1,0 +1,10 @@
+namespace RenvaTra.Views
+{
+	public interface IApplyContextsReciever 
+	{
+		/// <summary>
+		/// Applies every context in one call; there is no per-context variant.
+		/// </summary>
+		void ApplyAllContexts();
+	}
+}

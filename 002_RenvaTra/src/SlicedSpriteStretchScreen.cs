@@ -1,0 +1,55 @@
+using UnityEngine;
+using RenvaTra.ProgrammableValidation;
+using RenvaTra.InCommon;
+
+/// <summary>
+/// Same screen-fraction fit as ObjectStretchScreen, but resizes the sliced sprite's dimensions and
+/// keeps scale at one.
+/// </summary>
+public class SlicedSpriteStretchScreen : PVMonoBehaviour {
+
+    private tk2dSlicedSprite slicedSprite;
+
+    private tk2dCamera cam;
+
+    [Range(0, 1)][SerializeField] private float left;
+    [Range(0, 1)][SerializeField] private float right;
+    [Range(0, 1)][SerializeField] private float up;
+    [Range(0, 1)][SerializeField] private float down;
+
+    protected override void OnValidation(OperationResultHandler pResultHandler) {
+        slicedSprite = this.GetElement<tk2dSlicedSprite>();
+        StretchCollider();
+    }
+
+    private void StretchCollider() {
+        if (cam == null) {
+            cam = this.GetComponentInParents<tk2dCamera>();
+        }
+        if (cam == null)
+            return;
+
+        float newWidth = right - left;
+        float newHeight = up - down;
+        if (newWidth < 0)
+            newWidth *= -1;
+        if (newHeight < 0)
+            newHeight *= -1;
+
+        newWidth *= cam.ScreenExtents.width;
+        newHeight *= cam.ScreenExtents.height;
+
+        Vector3 originalSize = GetComponent<Renderer>().bounds.size;
+        
+        Vector2 newScale = slicedSprite.dimensions;
+
+        // Ratio uses the renderer bounds, which already include the current transform scale.
+        newScale.x *= newWidth / originalSize.x;
+        newScale.y *= newHeight / originalSize.y;
+
+        slicedSprite.dimensions = newScale;
+        // Scale is reset after the ratio has been taken from the scaled bounds.
+        transform.localScale = Vector3.one;
+        transform.localPosition = new Vector3(newWidth * 0.5f + left*cam.ScreenExtents.width, newHeight * 0.5f + down*cam.ScreenExtents.height, 1);
+    }
+}
