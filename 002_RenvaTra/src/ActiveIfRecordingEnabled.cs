@@ -1,11 +1,11 @@
 using UnityEngine;
 /// <summary>
-/// Shows the object whenever the manager reports any state, because the flag is ignored.
+/// Shows the object while recording is enabled.
 /// </summary>
 public class ActiveIfRecordingEnabled : HelloEveryplaySubordinate
 {
     public override void OnEveryplayEnable(bool enable)
     {
-        gameObject.SetActive(true);
+        gameObject.SetActive(enable);
     }
 }

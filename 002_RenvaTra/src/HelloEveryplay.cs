@@ -107,11 +107,12 @@ public class HelloEveryplay : PVMonoBehaviour
         Everyplay.IsRecordingSupported();
     }
 
-    void Destroy()
+    void OnDestroy()
     {
         Everyplay.UploadDidStart -= UploadDidStart;
         Everyplay.UploadDidProgress -= UploadDidProgress;
         Everyplay.UploadDidComplete -= UploadDidComplete;
+        Everyplay.ReadyForRecording -= HandleReadyForRecording;
 
         Everyplay.RecordingStarted -= RecordingStarted;
         Everyplay.RecordingStopped -= RecordingStopped;

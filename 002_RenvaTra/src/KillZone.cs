@@ -1,6 +1,5 @@
 using UnityEngine;
 using RenvaTra.ProgrammableValidation;
-using RenvaTra.ExtensionMethods.Editor;
 using RenvaTra.ExtensionMethods;
 using RenvaTra.InCommon;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using RenvaTra.Applications;
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.InCommon;
-using RenvaTra.ProgrammableUI;
 
 public class ModuleGame : ApplicationModule
 {

@@ -1,7 +1,6 @@
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.Globalization;
 using System.Collections.Generic;
-using RenvaTra.Core.Strategies;
 using RenvaTra.Audio;
 using RenvaTra.InCommon;
 using RenvaTra.ChainReactions;
@@ -20,6 +19,13 @@ public class MusicPlayer : PVMonoBehaviour {
     [SerializeField]
     private AudioClip[] randomMusic;
     
+    /// <summary>
+    /// The stems by number; requests name a stem by its index here.
+    /// </summary>
+    public enum Stem { INTRO, HOME_MENU }
+
+    public MusicStem[] stems = new MusicStem[0];
+
     private AudioClip nextClip;
     
     private List<AudioClip> clipDeck = new List<AudioClip>();
@@ -52,10 +58,13 @@ public class MusicPlayer : PVMonoBehaviour {
     private bool playMainMusic = true;
 
     /// <summary>
-    /// Starts menu music only when nothing was assigned yet, so a second Setup does not restart
-    /// playback.
+    /// Gives the stems the clock of their fades. Starts menu music only when nothing was assigned
+    /// yet, so a second Setup does not restart playback.
     /// </summary>
     public void Setup( SheTimeProvider sheTime ) {
+        foreach ( MusicStem musicStem in stems ) {
+            musicStem.timeProvider = sheTime;
+        }
         if ( mainMusic.clip == null ) {
             mainMusic.clip = menuMusic;
             mainMusic.Play();
@@ -161,11 +170,11 @@ public class MusicPlayer : PVMonoBehaviour {
 
     public void AddStemRequest( IStemRequest requester, int stem )
     {
-        
+        stems[ stem ].AddRequest( requester );
     }
     
     public void RemoveStemRequest( IStemRequest requester, int stem )
     {
-        
+        stems[ stem ].RemoveRequest( requester );
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.InCommon;
-using RenvaTra.ExtensionMethods.Editor;
 
 /// <summary>
 /// Entering drops the player from the camera targets; the kill happens on exit, once the player has

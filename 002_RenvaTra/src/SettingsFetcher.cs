@@ -5,7 +5,7 @@ public class SettingsFetcher : MonoBehaviour
 {
 	#region constants
 
-	const string SETTINGS_JSON_URL = "http://settings.example/live/SWMD/settings.json";
+	public static string SETTINGS_JSON_URL = "http://settings.example/live/SWMD/settings.json";
 	const string MUSIC_STORE_TAG = "music-store";
 	const string WATCH_MAX_DIE_TAG = "watch-max-die";
 	const string INDEX = "index";

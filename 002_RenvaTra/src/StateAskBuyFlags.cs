@@ -2,7 +2,6 @@ using System.Collections;
 using RenvaTra.Applications;
 using RenvaTra.InCommon.StateMachines;
 using RenvaTra.MultiTouch;
-using RenvaTra.MultiTouch.InputListener;
 using UnityEngine;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using RenvaTra.Applications;
 using RenvaTra.InCommon.StateMachines;
 using RenvaTra.MultiTouch;
-using RenvaTra.MultiTouch.InputListener;
 using UnityEngine;
 
 /// <summary>

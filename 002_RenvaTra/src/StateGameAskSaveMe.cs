@@ -188,8 +188,8 @@ public class StateGameAskSaveMe : StateGUIBase
         RestoreLivesToMax();
 
         // AwardLife may run after this view has already left. The view only transitions out if it
-        // is still showing or locked.
-        if (viewGameAskSaveMe.state == View.State.SHOWING || viewGameAskSaveMe.state == View.State.INPUT_LOCKED)
+        // is still showing or coming in.
+        if (viewGameAskSaveMe.state == View.State.SHOWING || viewGameAskSaveMe.state == View.State.TRANSITIONING_IN)
         {
             viewGameAskSaveMe.TransitionOut(() =>
             {

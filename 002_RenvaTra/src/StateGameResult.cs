@@ -78,7 +78,7 @@ public class StateGameResult : StateGUIBase {
             if ( !unlocks.Contains( rewards[j].reward ) ) {
                 // Only rewards not yet unlocked are tagged. Items that are already unlocked or
                 // bought are left alone.
-                if ( rewards[j].reward.availability == SwagItem.Availability.NOT_YET_UNLOCKED ) {
+                if ( rewards[j].reward.availability == SwagItem.Availability.LOCKED ) {
 
                     rewards[j].reward.TagForUnlocking ();
 

@@ -67,9 +67,9 @@ public class StateGameStartup : StateGUIBase
 		}
 		this.session.currentLevelName = this.levelName;
 
-		// Story mode, or a caller that forces it, restarts the music sequence; other modes shuffle
+		// Normal mode, or a caller that forces it, restarts the music sequence; other modes shuffle
 		// it.
-		if( this.session.mode == ApplicationSession.Mode.Story || this.forceStartMusicOnRandom )
+		if( this.session.mode == ApplicationSession.Mode.Normal || this.forceStartMusicOnRandom )
 		{
 			this.session.musicPlayer.ResetNextGameMusic();
 		}
@@ -272,13 +272,13 @@ public class StateGameStartup : StateGUIBase
 			AchievementManager.Instance.AwardAchievement(AchievementManager.AchievementTypes.Invisible);
 		}
 
-		if( this.session.mode == ApplicationSession.Mode.Story )
+		if( this.session.mode == ApplicationSession.Mode.Normal )
 		{
 			ChangeState(new StateGameResult(false, true));
 		}
 		else
 		{
-			// Non-story runs add this level's time to the running challenge total; only the last
+			// Challenge runs add this level's time to the running challenge total; only the last
 			// level reports time attack progress.
 			this.session.totalChallengeTime += session.gameSession.time;
 			UnityEngine.Debug.Log("level: "+session.gameSession.currentLevel.levelNumber + " in: "+session.gameSession.time+" total: "+this.session.totalChallengeTime);
@@ -366,11 +366,11 @@ public class StateGameStartup : StateGUIBase
 		else if( this.session.gameSession.extraLives < 0 )
 		{
 			bool backToBeginning = false;
-			// Out of lives at the level start in story mode or level 1 resets the whole level
+			// Out of lives at the level start in normal mode or level 1 resets the whole level
 			// without offering to continue.
 			if( this.gameRoot.player.IsCurrentCheckpoint(this.levelRoot.playerStartPoint) )
 			{
-				if( this.session.mode == ApplicationSession.Mode.Story || this.session.gameSession.currentLevel.levelNumber == 1 )
+				if( this.session.mode == ApplicationSession.Mode.Normal || this.session.gameSession.currentLevel.levelNumber == 1 )
 				{
 					ChangeState(new StateGameReset(this.levelName, true, true, false));
 					backToBeginning = true;
@@ -382,7 +382,7 @@ public class StateGameStartup : StateGUIBase
 				StateGameReset resetState = new StateGameReset(this.levelName, false, true, false);
 				ApplicationState backState = null;
 
-				if( this.session.mode == ApplicationSession.Mode.Story || this.session.gameSession.currentLevel.levelNumber == 1 )
+				if( this.session.mode == ApplicationSession.Mode.Normal || this.session.gameSession.currentLevel.levelNumber == 1 )
 				{
 					backState = new StateGameReset(this.levelName, true, true, false);
 				}

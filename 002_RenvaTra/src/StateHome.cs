@@ -64,7 +64,7 @@ public class StateHome : StateGUIBase
 
 		this.viewHome.buttonLevelSelect.onReleaseInside = GotoLevelSelect;
 		this.viewHome.buttonSwagStore.onReleaseInside = finger => {
-			ChangeState(new StateSwagStore(new StateHome(this.session, null), prevIcon: StateSwagStore.Icon.NEXT));
+			ChangeState(new StateSwagStore(new StateHome(this.session, null), icon: StateSwagStore.Icon.NEXT));
 		};
 
 		ManageURLButtons();

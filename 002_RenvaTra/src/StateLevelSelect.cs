@@ -1,7 +1,6 @@
 using UnityEngine;
 using RenvaTra.MultiTouch;
 using RenvaTra.InCommon.StateMachines;
-using RenvaTra.ServerQL;
 
 /// <summary>
 /// Level select screen: wires level buttons, unlocks the one-life and time-attack challenges, and

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using RenvaTra.MultiTouch;
 using RenvaTra.InCommon.StateMachines;
-using RenvaTra.Utility;
-using RenvaTra.ServerQL;
 using RenvaTra.Applications;
 
 /// <summary>

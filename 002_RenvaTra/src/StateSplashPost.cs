@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using RenvaTra.MultiTouch;
-using RenvaTra.ServerQL;
 using RenvaTra.InCommon.StateMachines;
 using RenvaTra.Applications;
 

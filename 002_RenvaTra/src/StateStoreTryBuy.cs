@@ -1,10 +1,8 @@
 using System;
-using RenvaTra.ServerQL;
 using Unibill;
 using UnityEngine;
 using RenvaTra.MultiTouch;
 using RenvaTra.InCommon.StateMachines;
-using RenvaTra.Utility.Animation;
 
 /// <summary>
 /// Tries to buy one item and reports the result through exactly one of the success, cancel or fail

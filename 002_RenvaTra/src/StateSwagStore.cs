@@ -126,8 +126,8 @@ public class StateSwagStore : StateGUIBase
 			for (int i = 0; i < unlocks.Length; i++)
 			{
 				// Items that are already unlocked are skipped, so the chain swipes to and unlocks
-				// only hidden or waiting items.
-				if (unlocks[i].availability == SwagItem.Availability.HIDDEN ||
+				// only locked or waiting items.
+				if (unlocks[i].availability == SwagItem.Availability.LOCKED ||
 					unlocks[i].availability == SwagItem.Availability.WAITING_FOR_UNLOCK)
 				{
 					// Copy the loop index so each closure keeps its own item; capturing i directly

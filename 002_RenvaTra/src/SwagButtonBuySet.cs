@@ -1,4 +1,3 @@
-using RenvaTra.GameObjects;
 using RenvaTra.InCommon;
 using RenvaTra.MultiTouch;
 using RenvaTra.ProgrammableValidation;

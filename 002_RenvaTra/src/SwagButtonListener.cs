@@ -1,5 +1,3 @@
-using Common.Managers;
-using RenvaTra.GameObjects;
 using RenvaTra.InCommon;
 using RenvaTra.MultiTouch;
 using RenvaTra.ProgrammableValidation;

@@ -1,5 +1,3 @@
-using Common.Managers;
-using RenvaTra.GameObjects;
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.Signals;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using RenvaTra;
 using RenvaTra.InCommon;
 using RenvaTra.Signals;
-using RenvaTra.Traveling;
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.Globalization;
 

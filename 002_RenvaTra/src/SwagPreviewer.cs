@@ -1,14 +1,6 @@
-using Common;
-using Common.InputSystem;
-using Common.Managers;
-using Common.PubSub;
-using Events.Swag.Items;
-using RenvaTra.EventSystems;
-using RenvaTra.Materials;
 using RenvaTra.Signals;
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Listens to swag or states of swag and manages the preview prefabs.

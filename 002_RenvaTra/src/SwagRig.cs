@@ -1,6 +1,3 @@
-using Common;
-using Common.PubSub;
-using RenvaTra.GameObjects;
 using RenvaTra.ProgrammableValidation;
 using UnityEngine;
 

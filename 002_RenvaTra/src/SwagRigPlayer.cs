@@ -1,9 +1,3 @@
-using Common.InputSystem;
-using Common.Managers;
-using Common.PubSub;
-using Events.Swag.Items;
-using RenvaTra.Debugging;
-using RenvaTra.GameObjects;
 using RenvaTra.InCommon;
 using RenvaTra.MultiTouch;
 using RenvaTra.ProgrammableValidation;

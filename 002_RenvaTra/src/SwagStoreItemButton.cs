@@ -1,6 +1,5 @@
 using UnityEngine;
 using RenvaTra.MultiTouch;
-using RenvaTra.LeanTween;
 using System.Collections.Generic;
 
 /// <summary>
@@ -132,7 +131,7 @@ public class SwagStoreItemButton : SelectableButton
 				case SwagItem.Availability.BOUGHT:
 					switch(item.equipState)
 					{
-						case SwagItem.EquipState.NONE:
+						case SwagItem.EquipState.UNEQUIPED:
 							inventory.Equip(item);
 						break;
 						case SwagItem.EquipState.EQUIPED:

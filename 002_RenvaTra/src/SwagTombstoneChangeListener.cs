@@ -1,6 +1,4 @@
-using Common.Managers;
 using RenvaTra;
-using RenvaTra.GameObjects;
 using RenvaTra.InCommon;
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.Signals;

@@ -1,5 +1,4 @@
 using RenvaTra.Signals;
-using RenvaTra.UpdatableData;
 using RenvaTra.InCommon;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using RenvaTra.ProgrammableValidation;
 using System;
 using RenvaTra.InCommon;
 using RenvaTra.ExtensionMethods;
-using RenvaTra.ExtensionMethods.Editor;
 
 /// <summary>
 /// Fires only for a PlayerController while armed; it rearms once the animator settles back in Idle

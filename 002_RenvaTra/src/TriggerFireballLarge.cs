@@ -1,7 +1,6 @@
 using UnityEngine;
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.InCommon;
-using RenvaTra.ExtensionMethods.Editor;
 
 /// <summary>
 /// Fires one pooled fireball on player entry, then stays disarmed until ResetTrigger.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using RenvaTra.ProgrammableValidation;
 using RenvaTra.InCommon;
-using RenvaTra.ExtensionMethods.Editor;
 
 /// <summary>
 /// Asks the music player for the stem while the player is inside and withdraws the request on exit.

@@ -2,14 +2,12 @@ using UnityEngine;
 
 using RenvaTra.MultiTouch;
 
-using RenvaTra.UI.ViewLibrary;
 
 using RenvaTra;
 
 using Sequences;
 using Sequences.Actions;
 
-using tk2dExtended;
 
 /// <summary>
 /// Buy-flags screen; OnValidateView only looks up its elements by path and reports a missing
@@ -36,7 +34,7 @@ public class ViewAskBuyFlags : View
 	public SequencePlayer sequenceJuice;
 	public AnimationAction animationInLoop;
 	
-	protected override void OnValidateView(InCommon.OperationResultHandler pResultHandler)
+	protected override void OnValidateView(RenvaTra.InCommon.OperationResultHandler pResultHandler)
 	{
 		buttonIncreaseMax	= GetElement<InputListener>("*/ButtonIncreaseMax");
 		buttonBack			= GetElement<InputListener>("*/ButtonBack");
@@ -50,7 +48,7 @@ public class ViewAskBuyFlags : View
 		// A missing clip is reported to the handler but does not stop the lookups that follow.
 		if(adAnimation != null && adAnimation.GetClip(animationMaxedLoop) == null)
 		{
-			pResultHandler(new InCommon.OperationResultMessage{success = false, source = this, message = string.Format("animation {0} doesn't excist in animator {1}", animationMaxedLoop, ((Object)adAnimation).name)});
+			pResultHandler(new RenvaTra.InCommon.OperationResultMessage{success = false, source = this, message = string.Format("animation {0} doesn't excist in animator {1}", animationMaxedLoop, ((Object)adAnimation).name)});
 		}
 
 		Transform buyButtonTransform = GetElement<Transform>("*/GroupButtonBuy");

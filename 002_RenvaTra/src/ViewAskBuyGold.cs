@@ -1,11 +1,9 @@
 using UnityEngine;
 
 using RenvaTra.MultiTouch;
-using RenvaTra.UI.ViewLibrary;
 
 using RenvaTra;
 
-using tk2dExtended;
 
 /// <summary>
 /// Buy-gold screen with three purchase steps, each with its own button, price and amount text.
@@ -31,7 +29,7 @@ public class ViewAskBuyGold : View
 	public TickingTk2dText tickingGold;
 	Sequences.SequencePlayer sequenceIncreaseGold;
 
-	protected override void OnValidateView(InCommon.OperationResultHandler pResultHandler)
+	protected override void OnValidateView(RenvaTra.InCommon.OperationResultHandler pResultHandler)
 	{
 		buttonBack = GetElement<InputListener>("*/ButtonBack");
 		

@@ -1,10 +1,8 @@
 using UnityEngine;
 
 using RenvaTra.MultiTouch;
-using RenvaTra.UI.ViewLibrary;
 
 using RenvaTra;
-using tk2dExtended;
 using Sequences;
 using Sequences.Actions;
 
@@ -34,7 +32,7 @@ public class ViewAskBuyLives : View
 	public SequencePlayer sequenceJuice;
 	public AnimationAction animationInLoop;
 	
-	protected override void OnValidateView(InCommon.OperationResultHandler pResultHandler)
+	protected override void OnValidateView(RenvaTra.InCommon.OperationResultHandler pResultHandler)
 	{
 		buttonBuy		= GetElement<InputListener>("*/ButtonBuy");
 		buttonBack		= GetElement<InputListener>("*/ButtonBack");
@@ -50,7 +48,7 @@ public class ViewAskBuyLives : View
 		// or wrong name fails validation here.
 		if(adAnimation != null && adAnimation.GetClip(animationMaxedLoop) == null)
 		{
-			pResultHandler(new InCommon.OperationResultMessage{success = false, source = this, message = string.Format("animation {0} doesn't excist in animator {1}", animationMaxedLoop, ((Object)adAnimation).name)});
+			pResultHandler(new RenvaTra.InCommon.OperationResultMessage{success = false, source = this, message = string.Format("animation {0} doesn't excist in animator {1}", animationMaxedLoop, ((Object)adAnimation).name)});
 		}
 
 		Transform buyButtonTransform = GetElement<Transform>("*/GroupButtonBuy");

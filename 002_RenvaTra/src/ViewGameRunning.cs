@@ -137,9 +137,7 @@ public class ViewGameRunning : View
 				if (chanceOfCat.Length < 1) {
 						chanceOfCat = new float[1];
 				}
-				// Start at the last entry, so the first roll of a session uses the final chance
-				// rather than the first.
-				chanceOfCatIndex = chanceOfCat.Length - 1;
+				chanceOfCatIndex = 0;
 
 		}
 

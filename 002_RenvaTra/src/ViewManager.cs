@@ -4,8 +4,6 @@ using RenvaTra.Applications;
 using RenvaTra.InCommon;
 using System;
 using System.Collections.Generic;
-using RenvaTra.Managers;
-using RenvaTra.Profiles;
 
 /// <summary>
 /// Owns every View below this object and decides which ones show. Each View type should appear

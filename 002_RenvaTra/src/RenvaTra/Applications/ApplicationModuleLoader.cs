@@ -61,7 +61,7 @@ namespace RenvaTra.Applications
 				{
 					Debug.Log ("- loading scene: " + item);
 					
-					yield return new SceneLoader<SceneRoot> (item, true, (x) => {module.sceneRoots[0]=x;}, this.onError, this.onSuccess).GetEnumerator ();
+					yield return new SceneLoader<SceneRoot> (item, true, (x) => {allSceneRoots.Add (x);}, this.onError, this.onSuccess).GetEnumerator ();
 					
 					// add scene roots to list
 					allSceneRoots.AddRange (module.sceneRoots);

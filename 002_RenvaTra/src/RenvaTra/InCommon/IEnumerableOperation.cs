@@ -3,7 +3,7 @@ using System.Collections;
 namespace RenvaTra.InCommon
 {
 	public enum LoadOperationMessage {
-		DO_PRELOAD_STATE
+		BeginLoad
 	};
 
 	public delegate void OperationResultHandler(OperationResultMessage pMessage);

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Tells whether the device can reach a network before a job that needs one starts.
+/// </summary>
+public static class CheckInternetConnection
+{
+	/// <summary>
+	/// True unless the device reports no network reachability.
+	/// </summary>
+	public static bool HasAccessToInternet()
+	{
+		return Application.internetReachability != NetworkReachability.NotReachable;
+	}
+}

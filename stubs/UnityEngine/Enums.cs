@@ -1,0 +1,27 @@
+// Stand-in for UnityEngine.HideFlags and UnityEngine.SendMessageOptions (plain enums).
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>Editor visibility flags (kept, without effect).</summary>
+	[Flags]
+	public enum HideFlags
+	{
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
+		DontSaveInEditor = 4,
+		NotEditable = 8,
+		DontSaveInBuild = 16,
+		DontUnloadUnusedAsset = 32,
+		DontSave = 52,
+		HideAndDontSave = 61
+	}
+
+	/// <summary>Whether SendMessage logs an error when nothing receives it.</summary>
+	public enum SendMessageOptions
+	{
+		RequireReceiver = 0,
+		DontRequireReceiver = 1
+	}
+}
