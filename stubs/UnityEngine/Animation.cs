@@ -199,11 +199,6 @@ namespace UnityEngine
 			get { return m_States.Find(s => s.name == name); }
 		}
 
-		public int GetClipCount()
-		{
-			return m_States.Count;
-		}
-
 		/// <summary>Enumerates the AnimationStates.</summary>
 		public IEnumerator GetEnumerator()
 		{

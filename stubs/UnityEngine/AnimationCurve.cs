@@ -84,9 +84,6 @@ namespace UnityEngine
 
 		/// <summary>Number of keys.</summary>
 		public int length { get { return m_Keys.Length; } }
-
-		/// <summary>Key by index.</summary>
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
 		#endregion
 
 		#region Evaluation

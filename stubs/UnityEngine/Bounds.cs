@@ -49,12 +49,6 @@ namespace UnityEngine
 			Encapsulate(bounds.center + bounds.extents);
 		}
 
-		/// <summary>Grows the size by amount on each axis.</summary>
-		public void Expand(float amount)
-		{
-			m_Extents += new Vector3(amount, amount, amount) * 0.5f;
-		}
-
 		/// <summary>True when the point lies inside or on the box.</summary>
 		public bool Contains(Vector3 point)
 		{

@@ -19,9 +19,6 @@ namespace UnityEngine
 		/// <summary>Vertical field of view in degrees (perspective).</summary>
 		public float fieldOfView { get; set; } = 60f;
 
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-
 		/// <summary>Render order; higher depth renders later.</summary>
 		public float depth { get; set; }
 
@@ -40,9 +37,6 @@ namespace UnityEngine
 				return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height);
 			}
 		}
-
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
 
 		/// <summary>Width over height of the pixel rectangle.</summary>
 		public float aspect

@@ -29,7 +29,7 @@ namespace UnityEngine
 	/// <summary>
 	/// A 2D collider: an axis-aligned box in world space built from the transform's position, the offset and the scale.
 	/// </summary>
-	public class Collider2D : Behaviour
+	public abstract class Collider2D : Behaviour
 	{
 		#region properties
 

@@ -294,13 +294,51 @@ namespace UnityEngine
 		/// <summary>A new instance of the type (its constructor run when it has a parameterless one).</summary>
 		internal static object CreateInstance(Type type)
 		{
+			object instance;
 			try
 			{
-				return Activator.CreateInstance(type, true);
+				instance = Activator.CreateInstance(type, true);
 			}
 			catch (MissingMethodException)
 			{
-				return RuntimeHelpers.GetUninitializedObject(type);
+				instance = RuntimeHelpers.GetUninitializedObject(type);
+			}
+			if (instance is Object && !IsEngineType(type))
+				FillSerializedFields(instance);
+			return instance;
+		}
+
+		/// <summary>
+		/// As the engine's serializer leaves a new component or asset: no serialized string, array, list or
+		/// serializable class of the project's is null.
+		/// </summary>
+		private static void FillSerializedFields(object target, int depth = 0)
+		{
+			const BindingFlags flags = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			for (Type t = target.GetType(); t != null && !IsEngineType(t); t = t.BaseType)
+			{
+				foreach (FieldInfo field in t.GetFields(flags))
+				{
+					Type type = field.FieldType;
+					if (field.IsNotSerialized || field.IsInitOnly || !IsSerializedField(field) || typeof(Object).IsAssignableFrom(type))
+						continue;
+					object value = field.GetValue(target);
+					if (value != null)
+					{
+						if (depth < 4 && !type.IsValueType && IsUserSerializable(type))
+							FillSerializedFields(value, depth + 1);
+					}
+					else if (type == typeof(string))
+						field.SetValue(target, "");
+					else if (type.IsArray)
+						field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+					else if (!type.IsValueType && !type.IsAbstract)
+					{
+						field.SetValue(target, Activator.CreateInstance(type, true));
+						if (depth < 4 && IsUserSerializable(type))
+							FillSerializedFields(field.GetValue(target), depth + 1);
+					}
+				}
 			}
 		}
 

@@ -6,8 +6,6 @@ namespace UnityEngine
 	/// <summary>Immediate-mode drawing calls; nothing is drawn.</summary>
 	public static class GL
 	{
-		public const int LINES = 1;
-		public const int TRIANGLES = 4;
 		public const int QUADS = 7;
 
 		public static void Begin(int mode) { }

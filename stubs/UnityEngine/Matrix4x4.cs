@@ -26,9 +26,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>All zeros.</summary>
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
 		/// <summary>Translation, rotation and scale: T * R * S.</summary>
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
@@ -82,17 +79,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Math
-		/// <summary>Transforms a point, with the projective divide.</summary>
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-			float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-			float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			w = 1f / w;
-			return new Vector3(x * w, y * w, z * w);
-		}
-
 		/// <summary>Transforms a point by the affine part.</summary>
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
@@ -100,15 +86,6 @@ namespace UnityEngine
 				m00 * p.x + m01 * p.y + m02 * p.z + m03,
 				m10 * p.x + m11 * p.y + m12 * p.z + m13,
 				m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-
-		/// <summary>Transforms a direction (no translation).</summary>
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
 		/// <summary>The inverse (zero when singular).</summary>

@@ -8,12 +8,6 @@ namespace UnityEngine
 	{
 		static System.Random generator = new System.Random();
 
-		/// <summary>Restarts the sequence from a seed.</summary>
-		public static void InitState(int seed)
-		{
-			generator = new System.Random(seed);
-		}
-
 		/// <summary>A float in [0, 1], both ends included.</summary>
 		public static float value
 		{

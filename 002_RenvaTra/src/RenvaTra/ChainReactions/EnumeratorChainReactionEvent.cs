@@ -63,15 +63,16 @@ namespace RenvaTra.ChainReactions
 
 				object value = top.Current;
 
-				if (value is IEnumerator)
-				{
-					stack.Push ((IEnumerator)value);
-					continue;
-				}
-
+				// An iterator method's result is both; only GetEnumerator starts it.
 				if (value is IEnumerable && !(value is string))
 				{
 					stack.Push (((IEnumerable)value).GetEnumerator ());
+					continue;
+				}
+
+				if (value is IEnumerator)
+				{
+					stack.Push ((IEnumerator)value);
 					continue;
 				}
 

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The swag store and the purchases (issue 4): buying with gold, queued unlocks, the discount price,
+/// the bought lives and flags tiers, the first-run bonus gold and equipped parts on the rig.
+/// </summary>
+public class StorePartsTests : EngineTest
+{
+	static readonly string[] slots = { "hat", "torso", "hand", "leg", "shoe", "special", "tombstone", "checkpoint" };
+
+	SwagInventory inventory;
+	List<SwagItem>[] items = new List<SwagItem>[slots.Length];
+
+	public StorePartsTests()
+	{
+		inventory = ScriptableObject.CreateInstance<SwagInventory>();
+		for (int i = 0; i < slots.Length; i++)
+		{
+			SwagItemDefault none = Item<SwagItemDefault>("Default" + (SwagItem.Category)i, (SwagItem.Category)i, 0);
+			items[i] = new List<SwagItem> { none };
+			object slot = typeof(SwagInventory).GetField(slots[i], BindingFlags.Instance | BindingFlags.NonPublic).GetValue(inventory);
+			Build.Set(slot, "defaultItem", none);
+		}
+	}
+
+	T Item<T>(string name, SwagItem.Category category, int cost) where T : SwagItem
+	{
+		T item = ScriptableObject.CreateInstance<T>();
+		item.name = name;
+		item.category = category;
+		item.cost = cost;
+		return item;
+	}
+
+	/// <summary>A store item in the inventory asset's slot of its category.</summary>
+	SwagItem Stock(string name, SwagItem.Category category, int cost)
+	{
+		SwagItem item = Item<SwagItem>(name, category, cost);
+		items[(int)category].Add(item);
+		return item;
+	}
+
+	/// <summary>A session over the global module holding the inventory, loaded as the boot loads it.</summary>
+	ApplicationSession Session()
+	{
+		for (int i = 0; i < slots.Length; i++)
+		{
+			object slot = typeof(SwagInventory).GetField(slots[i], BindingFlags.Instance | BindingFlags.NonPublic).GetValue(inventory);
+			Build.Set(slot, "items", items[i].ToArray());
+		}
+		ModuleGlobal global = ScriptableObject.CreateInstance<ModuleGlobal>();
+		global.database.attributes.Add(inventory);
+		EngineHost.RegisterResource(ModuleGlobal.MODULE_NAME, global);
+		ApplicationSession session = new ApplicationSession();
+		session.InitialLoad(new List<GameDesign.LevelOrderObject>());
+		return session;
+	}
+
+	/// <summary>The store's buy button (StateSwagStore.TryBuyCurrentPreviewItem) on the previewed item.</summary>
+	bool TryBuy(SwagItem item)
+	{
+		inventory.SetPreviewItem(item);
+		if (!Unibiller.DebitBalance(UnibillUtility.CURRENCY_GOLD, inventory.GetCost(inventory.previewItem)))
+			return false;
+		inventory.Buy(inventory.previewItem);
+		return true;
+	}
+
+	static int Gold
+	{
+		get { return (int)Unibiller.GetCurrencyBalance(UnibillUtility.CURRENCY_GOLD); }
+	}
+
+	[Fact]
+	public void BuyingDebitsTheGoldAndWearsTheItemAndShortGoldIsRefused()
+	{
+		SwagItem cap = Stock("Cap", SwagItem.Category.HAT, 100);
+		SwagItem crown = Stock("Crown", SwagItem.Category.HAT, 500);
+		ApplicationSession session = Session();
+		Unibiller.CreditBalance(UnibillUtility.CURRENCY_GOLD, 150);
+		Assert.Equal("DefaultHAT", inventory.CurrentItemInSlot(SwagItem.Category.HAT));
+
+		Assert.True(TryBuy(cap));
+		Assert.Equal(50, Gold);
+		Assert.Equal(SwagItem.Availability.BOUGHT, cap.availability);
+		Assert.Equal(SwagItem.EquipState.EQUIPED, cap.equipState);
+		Assert.Equal("Cap", inventory.CurrentItemInSlot(SwagItem.Category.HAT));
+		Assert.Null(inventory.previewItem);
+
+		Assert.False(TryBuy(crown));
+		Assert.Equal(50, Gold);
+		Assert.Equal(SwagItem.Availability.UNLOCKED_NOT_BOUGHT, crown.availability);
+		Assert.Equal("Cap", inventory.CurrentItemInSlot(SwagItem.Category.HAT));
+
+		// What was bought and worn is kept for the next run.
+		session.SaveAll(new List<GameDesign.LevelOrderObject>());
+		inventory.Equip(items[0][0]);
+		Session();
+		Assert.Equal(SwagItem.Availability.BOUGHT, cap.availability);
+		Assert.Equal("Cap", inventory.CurrentItemInSlot(SwagItem.Category.HAT));
+	}
+
+	[Fact]
+	public void ARewardTaggedForUnlockingWaitsInTheStoresQueueUntilUnlocked()
+	{
+		SwagItem boots = Stock("Boots", SwagItem.Category.SHOE, 300);
+		SwagItem sold = Stock("Sold", SwagItem.Category.SHOE, 300);
+		ApplicationSession session = Session();
+		boots.Lock();
+		sold.Buy();
+
+		// The level result tags a locked reward; a bought one stays as it is.
+		boots.TagForUnlocking();
+		sold.TagForUnlocking();
+		Assert.Equal(new[] { boots }, inventory.GetAll(SwagItem.Availability.WAITING_FOR_UNLOCK));
+
+		// Kept over a save and a new run, then revealed by the store's unlock chain.
+		session.SaveAll(new List<GameDesign.LevelOrderObject>());
+		Session();
+		Assert.Equal(new[] { boots }, inventory.GetAll(SwagItem.Availability.WAITING_FOR_UNLOCK));
+		boots.Unlock();
+		Assert.Equal(SwagItem.Availability.UNLOCKED_NOT_BOUGHT, boots.availability);
+		Assert.Empty(inventory.GetAll(SwagItem.Availability.WAITING_FOR_UNLOCK));
+	}
+
+	[Fact]
+	public void TheDiscountItemsCostLessAndTheOthersFullPrice()
+	{
+		SwagItem cape = Stock("Cape", SwagItem.Category.TORSO, 150);
+		SwagItem vest = Stock("Vest", SwagItem.Category.TORSO, 150);
+		inventory.goldFrameDiscountMultiplier = 0.5f;
+		inventory.silverFrameDiscountMultiplier = 0.8f;
+
+		inventory.currentDiscountItem = cape;
+		Assert.Equal(75, inventory.GetCost(cape));
+		Assert.Equal(150, inventory.GetCost(vest));
+		Assert.Equal(150, inventory.GetNoSaleCost(cape));
+
+		inventory.currentAdDiscountItem = cape;
+		Assert.Equal(60, inventory.GetCost(cape));
+
+		inventory.currentDiscountItem = null;
+		inventory.currentAdDiscountItem = null;
+		Assert.Equal(150, inventory.GetCost(cape));
+	}
+
+	[Fact]
+	public void OwnedLivesAndFlagsTiersGiveTheMaximaAndTheNextTier()
+	{
+		GameDesign design = ScriptableObject.CreateInstance<GameDesign>();
+		design.baseLives = 3;
+		design.livesPerBoughtTier = 2;
+		design.flagsForTier = new[] { 1, 3 };
+
+		Assert.Equal(3, design.GetMaxLives());
+		Assert.Equal(5, design.GetMaxLivesNextTier());
+		Assert.Equal(UnibillUtility.INCREASE_LIVES_TIER_1, UnibillUtility.GetNextLivesTier().Id);
+		Assert.Equal(1, design.GetMaxFlags());
+		Assert.Equal(3, design.GetMaxFlagsNextTier());
+
+		Unibiller.SetPurchaseCount(UnibillUtility.INCREASE_LIVES_TIER_1, 1);
+		Unibiller.SetPurchaseCount(UnibillUtility.INCREASE_LIVES_TIER_2, 2);
+		Assert.Equal(7, design.GetMaxLives());
+		Assert.Equal(9, design.GetMaxLivesNextTier());
+		Assert.Equal(UnibillUtility.INCREASE_LIVES_TIER_3, UnibillUtility.GetNextLivesTier().Id);
+
+		Unibiller.SetPurchaseCount(UnibillUtility.INCREASE_LIVES_TIER_3, 1);
+		Unibiller.SetPurchaseCount(UnibillUtility.INCREASE_LIVES_TIER_4, 1);
+		Unibiller.SetPurchaseCount(UnibillUtility.INCREASE_LIVES_TIER_5, 1);
+		Unibiller.SetPurchaseCount(UnibillUtility.INCREASE_FLAGS_TIER_1, 1);
+		Assert.Equal(13, design.GetMaxLives());
+		Assert.Equal(13, design.GetMaxLivesNextTier());
+		Assert.Null(UnibillUtility.GetNextLivesTier());
+		Assert.Equal(3, design.GetMaxFlags());
+		Assert.Equal(3, design.GetMaxFlagsNextTier());
+		Assert.Null(UnibillUtility.GetNextFlagsTier());
+	}
+
+	[Fact]
+	public void TheFirstRunBonusGoldIsCreditedOnce()
+	{
+		new GameObject("ApplicationRoot").AddComponent<ApplicationRoot>();
+		EngineHost.Step();
+		Assert.Equal(UnibillUtility.LoadState.LOADED, UnibillUtility.loadState);
+		Assert.Equal(50000, Gold);
+		UnibillUtility.Load();
+		Assert.Equal(50000, Gold);
+
+		// The player quits; the next run starts the program again.
+		Application.Quit();
+		NewRun();
+		new GameObject("ApplicationRoot").AddComponent<ApplicationRoot>();
+		EngineHost.Step();
+		Assert.Equal(50000, Gold);
+	}
+
+	[Fact]
+	public void EquippingPutsTheItemsPartsOnTheRigsJointsAndUnequippingTakesThemOff()
+	{
+		GameObject player = new GameObject("Player");
+		player.SetActive(false);
+		player.layer = 9;
+		SwagRigPlayer rig = (SwagRigPlayer)Build.Part(player, typeof(SwagRigPlayer), 0);
+		rig.disconnected = new GameObject("Disconnected").AddComponent<SwagJoint>();
+
+		GameObject parts = new GameObject("CapParts");
+		SwagItemPart brim = Build.Make<SwagItemPart>("Brim", parts.transform);
+		brim.joint = SwagJoint.Joint.HEAD;
+		brim.transform.localPosition = new Vector3(0f, 0.5f, 0f);
+		brim.gameObject.AddComponent<SwagItemApplierCopyRigLayer>();
+		SwagItemPart feather = Build.Make<SwagItemPart>("Feather", parts.transform);
+		feather.joint = SwagJoint.Joint.RIGHT_HAND;
+		parts.AddComponent<SwagItemPartCollection>();
+
+		SwagItem cap = Stock("Cap", SwagItem.Category.HAT, 100);
+		cap.partCollection = parts.GetComponent<SwagItemPartCollection>();
+		SwagEquipper equipper = Build.Make<SwagEquipper>("CapEquipper", player.transform);
+		equipper.rig = rig;
+		equipper.listenTo = cap;
+		equipper.swagInventory = inventory;
+		player.SetActive(true);
+		equipper.AddPreviewListeners();
+		Session();
+
+		inventory.Buy(cap);
+		Transform onHead = rig.head.transform.Find("Brim");
+		Assert.NotNull(onHead);
+		Assert.Equal(new Vector3(0f, 0.5f, 0f), onHead.localPosition);
+		Assert.Equal(9, onHead.gameObject.layer);
+		Assert.NotNull(rig.rightHand.transform.Find("Feather"));
+		Assert.Null(parts.transform.parent);
+		Assert.Equal(2, parts.transform.childCount);
+
+		inventory.Unequip(SwagItem.Category.HAT);
+		EngineHost.Step();
+		Assert.True(rig.head.transform.Find("Brim") == null);
+		Assert.True(rig.rightHand.transform.Find("Feather") == null);
+	}
+}
