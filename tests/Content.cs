@@ -137,6 +137,34 @@ public class Content
 		return root;
 	}
 
+	/// <summary>Starts the program and skips the intro with a key, as a player would: the program is then home.</summary>
+	public StateHome Home()
+	{
+		Start();
+		Reach<StateIntroSequence>();
+		Press(KeyCode.Space);
+		return Reach<StateHome>();
+	}
+
+	/// <summary>A key pressed for one frame and released.</summary>
+	public static void Press(KeyCode key)
+	{
+		EngineHost.SetKey(key, true);
+		Frames(1);
+		EngineHost.SetKey(key, false);
+		Frames(1);
+	}
+
+	/// <summary>A click with the mouse on the object, through the camera of the view that shows it.</summary>
+	public static void Tap(Component target)
+	{
+		Vector3 screen = target.GetComponentInParent<Camera>().WorldToScreenPoint(target.transform.position);
+		EngineHost.SetMouse(screen, true);
+		Frames(1);
+		EngineHost.SetMouse(screen, false);
+		Frames(1);
+	}
+
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++)

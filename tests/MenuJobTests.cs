@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The menu jobs, each run from the start (ApplicationRoot) on the content that Content registers.</summary>
+/// <summary>The start job, run from ApplicationRoot on the content that Content registers.</summary>
 public class MenuJobTests : EngineTest
 {
 	[Fact]
@@ -18,6 +18,9 @@ public class MenuJobTests : EngineTest
 		Content.Frames(1);
 		EngineHost.SetKey(KeyCode.Space, false);
 		content.Reach<StateHome>(5);
-		Assert.Equal("x0", content.global.database.GetFirstAttribute<GameDesign>() != null ? Object.FindObjectOfType<ViewHome>().textDeathCounter.text : null);
+		Content.Frames(2);
+		ViewHome home = Object.FindObjectOfType<ViewHome>();
+		Assert.Equal(View.State.SHOWING, home.state);
+		Assert.Equal("x0", home.textDeathCounter.text);
 	}
 }

@@ -112,6 +112,7 @@ public class MenuPartsTests : EngineTest
 		camera.orthographicSize = 360f; // a world unit a pixel; the screen's centre is the view's origin
 		DefaultButton button = Build.Make<DefaultButton>("ButtonPlay", view.transform);
 		button.GetComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
+		button.transform.localPosition = Vector3.zero;
 		ViewManager manager = Open(gui);
 		List<string> log = new List<string>();
 		button.onPressed = f => log.Add("pressed");
