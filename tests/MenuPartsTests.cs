@@ -111,7 +111,7 @@ public class MenuPartsTests : EngineTest
 		camera.orthographic = true;
 		camera.orthographicSize = 360f; // a world unit a pixel; the screen's centre is the view's origin
 		DefaultButton button = Build.Make<DefaultButton>("ButtonPlay", view.transform);
-		button.GetComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
+		button.GetComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
 		button.transform.localPosition = Vector3.zero;
 		ViewManager manager = Open(gui);
 		List<string> log = new List<string>();
