@@ -15,6 +15,8 @@ public class Content
 	public readonly List<LevelObject> levels = new List<LevelObject>();
 	public StringDatabase strings = ScriptableObject.CreateInstance<StringDatabase>();
 	public ApplicationRoot root;
+	/// <summary>What a job adds to the game's scene as it is built (before the scene is set up).</summary>
+	public Action<GameRoot> gameScene;
 
 	static readonly Type[] menuViews =
 	{
@@ -88,11 +90,14 @@ public class Content
 	void BuildGame()
 	{
 		GameRoot game = Build.Make<GameRoot>("SceneGame");
+		game.GetComponentInChildren<PlayerController>(true).gameObject.AddComponent<BoxCollider2D>();
 		game.poolTombstone = Pool<PoolTombstone, Tombstone>();
 		game.poolFireball = Pool<PoolFireball, Fireball>();
 		game.poolFireballLarge = Pool<PoolFireballLarge, FireballLarge>();
 		game.poolFireballExplosion = Pool<PoolFireballExplosion, FireballExplosion>();
 		Wire(game.gameObject);
+		if (gameScene != null)
+			gameScene(game);
 	}
 
 	/// <summary>A pool whose prefab lives under an inactive holder, as an asset outside the scene would.</summary>
@@ -114,6 +119,10 @@ public class Content
 		intro.elements.Add(new BeatSequence.BeatSequenceElement(new GameObject("A").transform, 9, 9));
 		intro.elements.Add(new BeatSequence.BeatSequenceElement(new GameObject("B").transform, 9, 36));
 
+		LevelButtons(manager.GetComponentInChildren<ViewLevelSelect>(true));
+		// The minimap's markers are linked as the editor's validation keeps them: StateGameStartup uses it while hidden.
+		manager.GetComponentInChildren<Minimap>(true).Validate();
+
 		MusicPlayer music = Build.Make<MusicPlayer>("MainMusic", manager.transform);
 		music.gameObject.tag = MusicPlayer.TAG;
 		Build.Make<AudioSource>(MusicPlayer.TAG, music.transform);
@@ -122,12 +131,30 @@ public class Content
 		{
 			music.stems[i] = Build.Make<MusicStem>("Stem" + i, music.transform);
 			Build.Set(music.stems[i], "fadeCurve", AnimationCurve.Linear(0, 0, 1, 1));
+			music.stems[i].GetComponent<AudioSource>().volume = 0f; // a stem is silent until a state requests it
 		}
 		Build.Set(music, "menuMusic", AudioClip.Create("Menu", 44100 * 60, 1, 44100, false));
-		Build.Make<SettingsFetcher>("SettingsFetcher", manager.transform);
+		Build.Set(music, "startMusic", AudioClip.Create("Start", 44100 * 60, 1, 44100, false));
+		Build.Set(music, "randomMusic", new[] { AudioClip.Create("Game1", 44100 * 60, 1, 44100, false), AudioClip.Create("Game2", 44100 * 60, 1, 44100, false) });
+		Build.Make<SettingsFetcher>("SettingsFetcher", manager.transform).timeoutDuration = 10f;
 		Build.Make<AchievementManager>("AchievementManager", manager.transform);
 		Build.Make<HelloEveryplay>("HelloEveryplay", manager.transform).gameObject.tag = HelloEveryplay.TAG;
 		Wire(manager.gameObject);
+	}
+
+	/// <summary>A level button with its painting for each level (the view wants as many as levels), numbers at full alpha when unlocked.</summary>
+	void LevelButtons(ViewLevelSelect view)
+	{
+		for (int i = 0; i < levels.Count; i++)
+		{
+			GameObject go = new GameObject("LevelButton" + (i + 1).ToString("00"));
+			go.transform.SetParent(view.transform, false);
+			Build.Make<LevelPainting>("Painting" + (i + 1).ToString("00"), go.transform);
+			Build.Part(go, typeof(LevelButton), 0);
+			Build.Set(go.GetComponent<LevelButton>(), "numberUnlockedAlpha", 1f);
+			Build.Set(go.GetComponent<LevelButton>(), "numberlockedAlpha", 0.3f);
+		}
+		view.Validate();
 	}
 
 	/// <summary>Starts the program as the example does: a GameObject with ApplicationRoot.</summary>

@@ -12,6 +12,11 @@ public class FlagPlacer : MonoBehaviour {
 	/// </summary>
 	bool dissabled = false;
 
+	/// <summary>
+	/// Whether a NoFlagsZone holds the player, so no flag may be placed.
+	/// </summary>
+	public bool isDissabled { get { return dissabled; } }
+
 	List<NoFlagsZone> dissablers = new List<NoFlagsZone>();
 
 	public void ClearDissablers()

@@ -317,6 +317,19 @@ public class StateGameRunning : StateGUIBase
 
 	void PlaceFlag(FingerSession pSession)
 	{
+		if (gameRoot.player.flagPlacer.isDissabled)
+		{
+			return;
+		}
+		if (session.gameSession.usedPoolFlags < gameDesign.GetMaxFlags())
+		{
+			session.gameSession.usedPoolFlags += 1;
+			levelRoot.PlaceCheckpointsAtPosition(gameRoot.player.lastGroundedPos, gameRoot.player.currentCheckpoint, gameRoot.player, false, true);
+		}
+		else
+		{
+			GotoStoreFlags(pSession);
+		}
 	}
 
 	void MovementInputPressed(FingerSession finger)

@@ -513,6 +513,8 @@ public class StateSwagStore : StateGUIBase
 
 	private void GotoGoldStore()
 	{
+		ClearButtonCallbacks();
+		ChangeState(new StateAskBuyGold(string.Empty, new StateSwagStore(returnToState, discountItem, unlocks, icon, adDiscountItem), new View[] { viewWallPaper, viewSwagStore }));
 	}
 
 	public void OnEnableLeft()

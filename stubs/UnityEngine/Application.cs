@@ -18,6 +18,9 @@ namespace UnityEngine
 
 		/// <summary>Whether Quit was called.</summary>
 		public static bool quitRequested;
+
+		/// <summary>What internetReachability reports instead of the machine's network (set by EngineHost.SetInternetReachability).</summary>
+		internal static NetworkReachability? reachability;
 		#endregion
 
 		#region Properties
@@ -45,6 +48,8 @@ namespace UnityEngine
 		{
 			get
 			{
+				if (reachability.HasValue)
+					return reachability.Value;
 				return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 			}
 		}
@@ -97,6 +102,7 @@ namespace UnityEngine
 		{
 			openedURLs.Clear();
 			quitRequested = false;
+			reachability = null;
 		}
 		#endregion
 	}

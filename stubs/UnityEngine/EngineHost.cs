@@ -48,6 +48,9 @@ namespace UnityEngine
 		/// <summary>The file PlayerPrefs are kept in (default: env UNITY_PLAYERPREFS, else PlayerPrefs.json in the current directory).</summary>
 		public static string playerPrefsPath = DefaultPlayerPrefsPath();
 
+		/// <summary>The labels that OnGUI drew in the last frame, in order (nothing is drawn; a host reads them).</summary>
+		public static readonly List<string> guiLabels = new List<string>();
+
 		internal static bool IsBuilding { get { return buildDepth > 0; } }
 		internal static string CurrentSceneName { get { return buildingSceneName ?? activeSceneName; } }
 
@@ -61,7 +64,7 @@ namespace UnityEngine
 		#region Host calls
 		/// <summary>
 		/// One frame: time advances; waiting scene loads run; Start; FixedUpdate then Physics2D.Simulate once per
-		/// Time.fixedDeltaTime of game time passed; Start for newly enabled scripts; Update; coroutines; LateUpdate;
+		/// Time.fixedDeltaTime of game time passed; Start for newly enabled scripts; Update; coroutines; LateUpdate; OnGUI;
 		/// then the objects destroyed during the frame go.
 		/// </summary>
 		public static void Step(float deltaTime = 1f / 60f)
@@ -96,6 +99,8 @@ namespace UnityEngine
 			RunPhase("Update");
 			RunCoroutines();
 			RunPhase("LateUpdate");
+			guiLabels.Clear();
+			RunPhase("OnGUI");
 			ProcessDestroyQueue();
 		}
 
@@ -122,6 +127,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.Reset();
 			Application.Reset();
+			guiLabels.Clear();
 		}
 
 		/// <summary>What Resources.Load/LoadAsync(path) returns.</summary>
@@ -152,6 +158,12 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches)
 		{
 			Input.SetTouches(touches);
+		}
+
+		/// <summary>What Application.internetReachability reports from now on (until Reset).</summary>
+		public static void SetInternetReachability(NetworkReachability reachability)
+		{
+			Application.reachability = reachability;
 		}
 		#endregion
 
@@ -394,12 +406,38 @@ namespace UnityEngine
 			HashSet<GameObject> set = new HashSet<GameObject>(built);
 			foreach (GameObject go in built)
 				go.loading = false;
+			// A loaded scene wakes as it was saved from the editor: every part of it awake before the
+			// objects above it run their Awake (the engine gives no order), children first.
+			List<GameObject> order = new List<GameObject>();
 			foreach (GameObject go in built)
 			{
 				Transform parent = go.transform.parentTransform;
 				if (!go.isDestroyed && ((object)parent == null || !set.Contains(parent.owner)))
-					RefreshActive(go);
+					MarkActive(go, order);
 			}
+			foreach (GameObject go in order)
+			{
+				foreach (Component c in go.components.ToArray())
+				{
+					MonoBehaviour mb = c as MonoBehaviour;
+					if (go.activeState && mb != null && !mb.isDestroyed)
+						SendAwakeAndEnable(mb);
+				}
+			}
+		}
+
+		/// <summary>Sets the object's and its children's active state, listing the newly active ones children first.</summary>
+		private static void MarkActive(GameObject go, List<GameObject> order)
+		{
+			Transform parent = go.transform.parentTransform;
+			bool active = !go.loading && !go.isDestroyed && go.activeSelfState && ((object)parent == null || parent.owner.activeState);
+			if (active == go.activeState)
+				return;
+			go.activeState = active;
+			foreach (Transform child in go.transform.children.ToArray())
+				MarkActive(child.owner, order);
+			if (active)
+				order.Add(go);
 		}
 
 		/// <summary>Destroys the object now: scripts get OnDisable and OnDestroy; it then compares equal to null.</summary>

@@ -6,9 +6,10 @@ namespace UnityEngine
 	/// </summary>
 	public static class GUILayout
 	{
-		/// <summary>A text label (no-op).</summary>
+		/// <summary>A text label: kept in EngineHost.guiLabels for the host.</summary>
 		public static void Label(string text, params GUILayoutOption[] options)
 		{
+			EngineHost.guiLabels.Add(text);
 		}
 	}
 
