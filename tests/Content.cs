@@ -120,8 +120,8 @@ public class Content
 		intro.elements.Add(new BeatSequence.BeatSequenceElement(new GameObject("B").transform, 9, 36));
 
 		LevelButtons(manager.GetComponentInChildren<ViewLevelSelect>(true));
-		// The minimap's markers are linked as the editor's validation keeps them: StateGameStartup uses it while hidden.
-		manager.GetComponentInChildren<Minimap>(true).Validate();
+		for (int i = 0; i < levels.Count; i++)
+			Build.Make<LevelPainting>("Painting" + (i + 1).ToString("00"), manager.GetComponentInChildren<ViewGameResult>(true).transform);
 
 		MusicPlayer music = Build.Make<MusicPlayer>("MainMusic", manager.transform);
 		music.gameObject.tag = MusicPlayer.TAG;
@@ -155,6 +155,29 @@ public class Content
 			Build.Set(go.GetComponent<LevelButton>(), "numberlockedAlpha", 0.3f);
 		}
 		view.Validate();
+	}
+
+	/// <summary>The store's strip as its scene holds it: a button for each given item (else each item of the inventory) that is not a default, 4 apart.</summary>
+	public ViewSwagStore StoreButtons(ViewSwagStore view, params SwagItem[] items)
+	{
+		float x = 0f;
+		foreach (SwagItem item in items.Length > 0 ? items : swag.GetAllItems())
+		{
+			if (item is SwagItemDefault)
+				continue;
+			GameObject go = new GameObject(item.name);
+			go.SetActive(false);
+			go.AddComponent<SwagItemStoreLink>().item = item;
+			Build.Set(Build.Part(go, typeof(SwagStoreItemButton), 0), "link", go.GetComponent<SwagItemStoreLink>());
+			go.GetComponent<SwagButtonListener>().listenTo = item;
+			Wire(go);
+			go.SetActive(true);
+			go.transform.SetParent(view.transform.Find("ItemStrip"), false);
+			go.transform.localPosition = new Vector3(x, 3f, 0f);
+			x += 4f;
+		}
+		view.Validate();
+		return view;
 	}
 
 	/// <summary>Starts the program as the example does: a GameObject with ApplicationRoot.</summary>

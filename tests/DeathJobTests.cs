@@ -7,13 +7,15 @@ using Xunit;
 /// <summary>The jobs of dying and coming back, run from ApplicationRoot on the content of Content and LevelContent.</summary>
 public class DeathJobTests : EngineTest
 {
-	static void Until(Func<bool> done, int frames = 600)
+	/// <summary>Steps frames until done (at most ten game seconds).</summary>
+	static void Until(Func<bool> done)
 	{
-		for (int i = 0; i < frames && !done(); i++)
+		for (int i = 0; i < 600 && !done(); i++)
 			EngineHost.Step();
 		Assert.True(done());
 	}
 
+	/// <summary>T with its parts under the (still inactive) level scene, at a place in the world.</summary>
 	static T Part<T>(GameObject scene, string name, Vector3 at) where T : Component
 	{
 		T part = Build.Make<T>(name, scene.transform);
@@ -21,6 +23,7 @@ public class DeathJobTests : EngineTest
 		return part;
 	}
 
+	/// <summary>A beat pattern asset.</summary>
 	static BeatPatternDatabase Pattern(params bool[] beats)
 	{
 		BeatPatternDatabase pattern = ScriptableObject.CreateInstance<BeatPatternDatabase>();
@@ -33,13 +36,14 @@ public class DeathJobTests : EngineTest
 	{
 		EngineHost.SetKey(KeyCode.RightArrow, true);
 		Until(() => player.transform.position.x > LevelContent.killZoneAt.x - 2.5f);
-		Jump(player);
+		Jump();
 		Until(() => player.transform.position.x > LevelContent.killZoneAt.x + 1.5f);
 		EngineHost.SetKey(KeyCode.RightArrow, false);
 		Until(() => player.transform.position.y < 0.51f);
 	}
 
-	static void Jump(PlayerController player)
+	/// <summary>The jump key held for a few frames.</summary>
+	static void Jump()
 	{
 		EngineHost.SetKey(KeyCode.Space, true);
 		Content.Frames(3);
@@ -51,12 +55,11 @@ public class DeathJobTests : EngineTest
 	{
 		Content content = new Content();
 		LevelContent level = new LevelContent(content);
-		TrapPress press = null;
 		TrapFireball thrower = null;
 		level.extras = scene =>
 		{
 			// A press over the start point, up (its danger off) until its first true beat, and a fireball trap over the checkpoint.
-			press = Part<TrapPress>(scene, "TrapPress", LevelContent.startAt);
+			TrapPress press = Part<TrapPress>(scene, "TrapPress", LevelContent.startAt);
 			press.states = new[] { "PressStayAtUp", "PressDown" };
 			press.beatPattern = Pattern(false, false, false, true, false, false, false, false);
 			Build.Set(press, "beatPatternOffsetStates", new[] { "PressDown", "PressUp" });
@@ -122,7 +125,7 @@ public class DeathJobTests : EngineTest
 		// Over the spikes, then a running jump that comes down onto the platform.
 		JumpOverSpikes(player);
 		EngineHost.SetKey(KeyCode.RightArrow, true);
-		Jump(player);
+		Jump();
 		Until(() => player.transform.position.x >= LevelContent.platformAt.x);
 		EngineHost.SetKey(KeyCode.RightArrow, false);
 

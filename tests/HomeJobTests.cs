@@ -19,7 +19,7 @@ public class HomeJobTests : EngineTest
 		PlayerPrefs.SetString("deaths", "{\"deaths\":10000}");
 		PlayerPrefs.Save();
 		string url;
-		using (HttpListener server = Serve("{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\",\"index\":2}}", out url))
+		using (HttpListener server = SettingsServer.Serve(() => "{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\",\"index\":2}}", out url))
 		{
 			Content content = new Content();
 			SettingsFetcher.SETTINGS_JSON_URL = url;
@@ -65,37 +65,6 @@ public class HomeJobTests : EngineTest
 		Content.Tap(UnityEngine.Object.FindObjectOfType<ViewLevelSelect>().buttonBack);
 		content.Reach<StateHome>();
 		Content.Frames(2);
-	}
-
-	/// <summary>Serves settings.json on a free port of 127.0.0.1 until disposed.</summary>
-	static HttpListener Serve(string settings, out string url)
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		HttpListener server = new HttpListener();
-		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		server.Start();
-		url = "http://127.0.0.1:" + port + "/settings.json";
-		Task.Run(() =>
-		{
-			while (server.IsListening)
-			{
-				try
-				{
-					HttpListenerContext context = server.GetContext();
-					byte[] body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/settings.json" ? settings : "");
-					context.Response.StatusCode = body.Length > 0 ? 200 : 404;
-					context.Response.OutputStream.Write(body, 0, body.Length);
-					context.Response.Close();
-				}
-				catch (Exception)
-				{
-				}
-			}
-		});
-		return server;
 	}
 
 	[Fact]

@@ -55,6 +55,33 @@ public class LevelContent
 		}
 	}
 
+	/// <summary>
+	/// The level content with a short level in place of the level's scene: ground from x = -10 to 30, the start point
+	/// at <paramref name="start"/>, the goal <paramref name="goalSteps"/> on, and what <paramref name="extras"/> adds.
+	/// </summary>
+	public static LevelObject Short(Content content, int index, Vector3 start, float goalSteps, System.Action<Transform> extras = null)
+	{
+		LevelObject level = new LevelContent(content, index).level;
+		EngineHost.RegisterScene(level.sceneName, () =>
+		{
+			GameObject scene = new GameObject(level.sceneName);
+			scene.SetActive(false);
+			BoxCollider2D ground = Build.Make<BoxCollider2D>("Ground", scene.transform);
+			ground.size = new Vector2(40f, 1f);
+			ground.transform.position = new Vector3(10f, -0.5f, 0f);
+			Build.Make<Checkpoint>(LevelRoot.START_POINT_NAME, scene.transform).transform.position = start;
+			Goal goal = Build.Make<Goal>(Goal.NAME, scene.transform);
+			goal.transform.position = start + new Vector3(goalSteps, 0f, 0f);
+			goal.GetComponent<BoxCollider2D>().size = new Vector2(1f, 20f);
+			if (extras != null)
+				extras(scene.transform);
+			Build.Part(scene, typeof(LevelRoot), 0);
+			content.Wire(scene);
+			scene.SetActive(true);
+		});
+		return level;
+	}
+
 	void BuildLevel()
 	{
 		GameObject scene = new GameObject(level.sceneName);

@@ -44,30 +44,6 @@ public class LevelJobTests : EngineTest
 		Assert.Equal(startX, game.followCamera.transform.position.x, 2);
 	}
 
-	/// <summary>
-	/// The level content with a short level as the level's scene: ground, the start point and, six steps on, the goal.
-	/// </summary>
-	static void Short(Content content, int index)
-	{
-		LevelContent level = new LevelContent(content, index);
-		string name = level.level.sceneName;
-		EngineHost.RegisterScene(name, () =>
-		{
-			GameObject scene = new GameObject(name);
-			scene.SetActive(false);
-			BoxCollider2D ground = Build.Make<BoxCollider2D>("Ground", scene.transform);
-			ground.size = new Vector2(40f, 1f);
-			ground.transform.position = new Vector3(10f, -0.5f, 0f);
-			Build.Make<Checkpoint>(LevelRoot.START_POINT_NAME, scene.transform).transform.position = LevelContent.startAt;
-			Goal goal = Build.Make<Goal>(Goal.NAME, scene.transform);
-			goal.transform.position = LevelContent.startAt + new Vector3(6f, 0f, 0f);
-			goal.GetComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
-			Build.Part(scene, typeof(LevelRoot), 0);
-			content.Wire(scene);
-			scene.SetActive(true);
-		});
-	}
-
 	/// <summary>From home (or wherever the program is) to the level select.</summary>
 	static ViewLevelSelect LevelSelect(Content content)
 	{
@@ -165,7 +141,7 @@ public class LevelJobTests : EngineTest
 		Content content = new Content();
 		for (int i = 0; i < content.levels.Count; i++)
 		{
-			Short(content, i);
+			LevelContent.Short(content, i, LevelContent.startAt, 6f);
 			content.design.rewards.Add(new GameDesign.RewardGroup { rewards = new List<GameDesign.Reward>() });
 		}
 		// Every level done without a death: both challenges are earned.
@@ -203,8 +179,8 @@ public class LevelJobTests : EngineTest
 	public void TheResultKeepsTheBestTimeAndFewestDeathsPaysGoldByTheDesignTagsUnlocksSavesAndGoesToTheStoreTheNextLevelOrHome()
 	{
 		Content content = new Content(2);
-		Short(content, 0);
-		Short(content, 1);
+		LevelContent.Short(content, 0, LevelContent.startAt, 6f);
+		LevelContent.Short(content, 1, LevelContent.startAt, 6f);
 		GameDesign design = content.design;
 		design.baseRewardForLevelCompletion = 100;
 		design.rewardTimesLevelNumber = 10;
@@ -231,21 +207,9 @@ public class LevelJobTests : EngineTest
 		try
 		{
 			content.Home();
-			// The store's gold count wakes as the scene loads (the stand-in hides the views before their parts wake).
-			Transform views = Object.FindObjectOfType<ViewHome>().transform.parent;
-			foreach (TickingTk2dText text in views.GetComponentsInChildren<TickingTk2dText>(true))
-				text.Validate();
 			// The hat's button on the store's strip.
-			ViewSwagStore store = views.GetComponentInChildren<ViewSwagStore>(true);
-			GameObject go = new GameObject(hat.name);
-			go.SetActive(false);
-			go.AddComponent<SwagItemStoreLink>().item = hat;
-			Build.Set(Build.Part(go, typeof(SwagStoreItemButton), 0), "link", go.GetComponent<SwagItemStoreLink>());
-			go.GetComponent<SwagButtonListener>().listenTo = hat;
-			content.Wire(go);
-			go.SetActive(true);
-			go.transform.SetParent(store.transform.Find("ItemStrip"), false);
-			store.Validate();
+			Transform views = Object.FindObjectOfType<ViewHome>().transform.parent;
+			content.StoreButtons(views.GetComponentInChildren<ViewSwagStore>(true), hat);
 			gold = Gold;
 			Content.Tap(LevelSelect(content).buttonArrayLevels[0]);
 			RunUntil<StateGameResult>(content);

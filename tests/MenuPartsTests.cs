@@ -228,33 +228,11 @@ public class MenuPartsTests : EngineTest
 	[Fact]
 	public void SettingsAreReadFromTheSettingsFile()
 	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		HttpListener server = new HttpListener();
-		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		server.Start();
 		string served = "{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\",\"index\":3}}";
-		Task.Run(() =>
-		{
-			while (server.IsListening)
-			{
-				try
-				{
-					HttpListenerContext context = server.GetContext();
-					byte[] body = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/settings.json" ? served : "");
-					context.Response.StatusCode = body.Length > 0 ? 200 : 404;
-					context.Response.OutputStream.Write(body, 0, body.Length);
-					context.Response.Close();
-				}
-				catch (Exception)
-				{
-				}
-			}
-		});
+		string url;
+		HttpListener server = SettingsServer.Serve(() => served, out url);
 		string defaultUrl = SettingsFetcher.SETTINGS_JSON_URL;
-		SettingsFetcher.SETTINGS_JSON_URL = "http://127.0.0.1:" + port + "/settings.json";
+		SettingsFetcher.SETTINGS_JSON_URL = url;
 		try
 		{
 			SettingsFetcher fetcher = Fetch();

@@ -67,7 +67,6 @@ public class PauseJobTests : EngineTest
 
 		// The store from the pause, and its exit back to the pause with the world still frozen; then level select.
 		// (The store's gold text wakes in the scene as it loads: the stand-in wakes the manager, which hides it, first.)
-		views.GetView<ViewSwagStore>().tickingCurrentGold.Validate();
 		Content.Press(KeyCode.Escape);
 		content.Reach<StateGamePause>();
 		Content.Frames(2);
@@ -269,7 +268,7 @@ public class PauseJobTests : EngineTest
 		Assert.True(noFlagSprite.enabled);
 
 		// In the store from the pause menu, a tap on each bought item puts it on.
-		ViewSwagStore store = StoreButtons(content, views);
+		ViewSwagStore store = content.StoreButtons(views.GetView<ViewSwagStore>());
 		Content.Press(KeyCode.Escape);
 		content.Reach<StateGamePause>();
 		Content.Frames(2);
@@ -303,29 +302,4 @@ public class PauseJobTests : EngineTest
 		Assert.True(stone.gameObject.activeInHierarchy);
 	}
 
-	/// <summary>The store view with a button for each item that is not a default on its strip, 4 apart.</summary>
-	static ViewSwagStore StoreButtons(Content content, ViewManager views)
-	{
-		ViewSwagStore view = views.GetView<ViewSwagStore>();
-		float x = 0f;
-		foreach (SwagItem item in content.swag.GetAllItems())
-		{
-			if (item is SwagItemDefault)
-				continue;
-			GameObject go = new GameObject(item.name);
-			go.SetActive(false);
-			go.AddComponent<SwagItemStoreLink>().item = item;
-			SwagStoreItemButton button = (SwagStoreItemButton)Build.Part(go, typeof(SwagStoreItemButton), 0);
-			Build.Set(button, "link", go.GetComponent<SwagItemStoreLink>());
-			go.GetComponent<SwagButtonListener>().listenTo = item;
-			content.Wire(go);
-			go.SetActive(true);
-			go.transform.SetParent(view.transform.Find("ItemStrip"), false);
-			go.transform.localPosition = new Vector3(x, 3f, 0f);
-			x += 4f;
-		}
-		view.Validate();
-		view.tickingCurrentGold.Validate();
-		return view;
-	}
 }

@@ -24,27 +24,6 @@ public class ServiceJobTests : EngineTest
 		return GameObject.Find("SceneGUI").GetComponent<ViewManager>().GetView<T>();
 	}
 
-	/// <summary>The level content (the player's default swag) with a short level in place of the level's scene: ground, the start point and, six steps on, the goal.</summary>
-	static void ShortLevel(Content content, int index)
-	{
-		LevelObject level = new LevelContent(content, index).level;
-		EngineHost.RegisterScene(level.sceneName, () =>
-		{
-			GameObject scene = new GameObject(level.sceneName);
-			scene.SetActive(false);
-			BoxCollider2D ground = Build.Make<BoxCollider2D>("Ground", scene.transform);
-			ground.size = new Vector2(40f, 1f);
-			ground.transform.position = new Vector3(10f, -0.5f, 0f);
-			Build.Make<Checkpoint>(LevelRoot.START_POINT_NAME, scene.transform).transform.position = new Vector3(0f, 0.5f, 0f);
-			Goal goal = Build.Make<Goal>(Goal.NAME, scene.transform);
-			goal.transform.position = new Vector3(6f, 0.5f, 0f);
-			goal.GetComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
-			Build.Part(scene, typeof(LevelRoot), 0);
-			content.Wire(scene);
-			scene.SetActive(true);
-		});
-	}
-
 	[Fact]
 	public void RestoringPurchasesWantsTheInternetAndThenShowsThatThereIsNothingToRestore()
 	{
@@ -82,8 +61,8 @@ public class ServiceJobTests : EngineTest
 	public void EachAchievementIsReportedOnceThoughEveryFinishedLevelAwardsItAgain()
 	{
 		Content content = new Content(2);
-		ShortLevel(content, 0);
-		ShortLevel(content, 1);
+		LevelContent.Short(content, 0, new Vector3(0f, 0.5f, 0f), 6f);
+		LevelContent.Short(content, 1, new Vector3(0f, 0.5f, 0f), 6f);
 		foreach (LevelObject level in content.levels)
 			content.design.rewards.Add(new GameDesign.RewardGroup { rewards = new List<GameDesign.Reward>() });
 		StringWriter log = new StringWriter();
@@ -92,11 +71,6 @@ public class ServiceJobTests : EngineTest
 		try
 		{
 			content.Home();
-			// The result view's painting of each level, as the scene holds them.
-			ViewGameResult result = View<ViewGameResult>();
-			for (int i = 0; i < content.levels.Count; i++)
-				Build.Make<LevelPainting>("Painting" + (i + 1).ToString("00"), result.transform).Validate();
-			result.Validate();
 			Content.Tap(View<ViewHome>().buttonLevelSelect);
 			content.Reach<StateLevelSelect>();
 			Content.Frames(2);
@@ -106,7 +80,7 @@ public class ServiceJobTests : EngineTest
 			content.Reach<StateGameResult>();
 			EngineHost.SetKey(KeyCode.RightArrow, false);
 			Content.Frames(60);
-			Content.Tap(result.buttonContinue);
+			Content.Tap(View<ViewGameResult>().buttonContinue);
 			content.Reach<StateGameRunning>();
 			EngineHost.SetKey(KeyCode.RightArrow, true);
 			content.Reach<StateGameResult>();

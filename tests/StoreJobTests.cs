@@ -53,41 +53,13 @@ public class StoreJobTests : EngineTest
 	static ViewSwagStore StoreView(Content content)
 	{
 		ViewSwagStore view = Object.FindObjectOfType<ViewHome>().GetComponentInParent<ViewManager>().GetView<ViewSwagStore>();
-		float x = 0f;
-		foreach (SwagItem item in content.swag.GetAllItems())
-		{
-			if (item is SwagItemDefault)
-				continue;
-			GameObject go = new GameObject(item.name);
-			go.SetActive(false);
-			go.AddComponent<SwagItemStoreLink>().item = item;
-			SwagStoreItemButton button = (SwagStoreItemButton)Build.Part(go, typeof(SwagStoreItemButton), 0);
-			Build.Set(button, "link", go.GetComponent<SwagItemStoreLink>());
-			go.GetComponent<SwagButtonListener>().listenTo = item;
-			content.Wire(go);
-			go.SetActive(true);
-			go.transform.SetParent(view.transform.Find("ItemStrip"), false);
-			go.transform.localPosition = new Vector3(x, 3f, 0f);
-			x += 4f;
-		}
-		view.Validate();
-		Wake(view.GetComponentInParent<ViewManager>());
+		content.StoreButtons(view);
 		// The scene's swipe settings for a strip of buttons 4 apart, and a background behind it, wide and below the buttons.
 		view.swipeInitialJumpStrenght = view.swipeTapStrenght = 1f;
 		view.swipeWarmupDeadzone = 0.5f;
 		view.buttonBackground.transform.localPosition = new Vector3(0f, -3f, 0f);
 		view.buttonBackground.GetComponent<BoxCollider>().size = new Vector3(40f, 1f, 1f);
 		return view;
-	}
-
-	/// <summary>
-	/// Wakes the counting texts that the store states write into before they show their views, as the game's scene
-	/// does when it loads (the stand-in wakes the manager first, which hides the views before their parts wake).
-	/// </summary>
-	static void Wake(ViewManager views)
-	{
-		foreach (TickingTk2dText text in views.GetComponentsInChildren<TickingTk2dText>(true))
-			text.Validate();
 	}
 
 	static int Gold
@@ -124,7 +96,6 @@ public class StoreJobTests : EngineTest
 		ViewManager views = Array.Find(Object.FindObjectsOfType<ViewManager>(), m => m.GetView<ViewInfoMessage>() != null);
 		views.GetView<ViewInfoMessage>().keyConnecting = "Connecting";
 		EngineHost.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
-		Wake(views);
 		return views;
 	}
 

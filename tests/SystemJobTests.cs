@@ -17,37 +17,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class SystemJobTests : EngineTest
 {
-	/// <summary>Serves <paramref name="body"/> as /settings.json on 127.0.0.1 (a free port) until disposed.</summary>
-	static HttpListener Serve(string body, out string url)
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		HttpListener server = new HttpListener();
-		server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		server.Start();
-		Task.Run(() =>
-		{
-			while (server.IsListening)
-			{
-				try
-				{
-					HttpListenerContext context = server.GetContext();
-					byte[] bytes = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/settings.json" ? body : "");
-					context.Response.StatusCode = bytes.Length > 0 ? 200 : 404;
-					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-					context.Response.Close();
-				}
-				catch (Exception)
-				{
-				}
-			}
-		});
-		url = "http://127.0.0.1:" + port + "/settings.json";
-		return server;
-	}
-
 	/// <summary>The view of type T in the loaded scenes, shown or not.</summary>
 	static T Shown<T>() where T : View
 	{
@@ -72,7 +41,7 @@ public class SystemJobTests : EngineTest
 	public void SettingsFetchedWhileTheIntroPlaysGiveTheHomeTheVideoOfTheirEpisode()
 	{
 		string url;
-		using (Serve("{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\",\"index\":1}}", out url))
+		using (SettingsServer.Serve(() => "{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\",\"index\":1}}", out url))
 		{
 			Content content = new Content();
 			SettingsFetcher.SETTINGS_JSON_URL = url;
@@ -109,37 +78,19 @@ public class SystemJobTests : EngineTest
 	/// </summary>
 	static void ShortLevel(Content content, int index)
 	{
-		LevelObject level = new LevelContent(content, index).level;
 		content.design.rewards.Add(new GameDesign.RewardGroup { rewards = new System.Collections.Generic.List<GameDesign.Reward>() });
-		EngineHost.RegisterScene(level.sceneName, () =>
+		LevelContent.Short(content, index, new Vector3(0f, 0.5f, 0f), 9f, scene =>
 		{
-			GameObject scene = new GameObject(level.sceneName);
-			scene.SetActive(false);
-			BoxCollider2D ground = Build.Make<BoxCollider2D>("Ground", scene.transform);
-			ground.size = new Vector2(40f, 1f);
-			ground.transform.position = new Vector3(0f, -0.5f, 0f);
-			Build.Make<Checkpoint>(LevelRoot.START_POINT_NAME, scene.transform).transform.position = new Vector3(0f, 0.5f, 0f);
-			KillZone spikes = Build.Make<KillZone>("Spikes", scene.transform);
+			KillZone spikes = Build.Make<KillZone>("Spikes", scene);
 			spikes.transform.position = new Vector3(4f, 0.5f, 0f);
 			Build.Set(spikes, "root", spikes.transform);
 			Build.Set(spikes, "playerDeathSounds", new[] { AudioClip.Create("Death", 4410, 1, 44100, false) });
-			Goal goal = Build.Make<Goal>(Goal.NAME, scene.transform);
-			goal.transform.position = new Vector3(9f, 0.5f, 0f);
-			goal.GetComponent<BoxCollider2D>().size = new Vector2(1f, 20f);
-			Build.Part(scene, typeof(LevelRoot), 0);
-			content.Wire(scene);
-			scene.SetActive(true);
 		});
 	}
 
 	/// <summary>From home to level select, where the level's button starts it.</summary>
 	static void StartLevel(Content content, int index)
 	{
-		// The result view's painting of each level, as the scene holds them.
-		ViewGameResult result = Shown<ViewGameResult>();
-		for (int i = 0; i < content.levels.Count; i++)
-			Build.Make<LevelPainting>("Painting" + (i + 1).ToString("00"), result.transform).Validate();
-		result.Validate();
 		Content.Tap(Object.FindObjectOfType<ViewHome>().buttonLevelSelect);
 		content.Reach<StateLevelSelect>();
 		Content.Frames(2);
