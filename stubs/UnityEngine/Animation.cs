@@ -56,7 +56,6 @@ namespace UnityEngine
 		public string name { get; set; }
 		public AnimationClip clip { get; private set; }
 		public WrapMode wrapMode { get; set; }
-		public float weight { get; set; } = 1f;
 
 		/// <summary>Clip length in seconds.</summary>
 		public float length { get { return clip != null ? clip.length : 0f; } }

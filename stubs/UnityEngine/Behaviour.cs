@@ -26,11 +26,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Enabled and on an active GameObject.</summary>
-		public bool isActiveAndEnabled
-		{
-			get { return enabledState && (object)owner != null && owner.activeInHierarchy; }
-		}
 		#endregion
 
 		#region Engine

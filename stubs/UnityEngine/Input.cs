@@ -23,9 +23,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !heldLastFrame.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && heldLastFrame.Contains(key); }
 
-		/// <summary>Any key or mouse button held.</summary>
-		public static bool anyKey { get { return held.Count > 0; } }
-
 		/// <summary>Any key or mouse button pressed this frame.</summary>
 		public static bool anyKeyDown
 		{
@@ -46,14 +43,10 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return mouse; } }
 
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 		#endregion
 
 		#region Touches
-		public static int touchCount { get { return currentTouches.Length; } }
 		public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
-		public static Touch GetTouch(int index) { return currentTouches[index]; }
 		#endregion
 
 		#region Engine
@@ -105,7 +98,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 

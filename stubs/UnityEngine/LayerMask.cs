@@ -26,10 +26,5 @@ namespace UnityEngine
 			return System.Array.IndexOf(names, layerName);
 		}
 
-		/// <summary>The layer's name, or "".</summary>
-		public static string LayerToName(int layer)
-		{
-			return layer >= 0 && layer < names.Length ? names[layer] : "";
-		}
 	}
 }

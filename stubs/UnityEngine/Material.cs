@@ -73,9 +73,6 @@ namespace UnityEngine
 		/// <summary>The "_Color" value (white when unset).</summary>
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
-		/// <summary>The "_MainTex" texture.</summary>
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetColor(string name, Color value) { colors[name] = value; }

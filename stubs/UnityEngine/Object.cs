@@ -37,11 +37,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Methods
-		/// <summary>A number unique to this object.</summary>
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
 
 		public override bool Equals(object other)
 		{

@@ -16,12 +16,6 @@ namespace UnityEngine
 		/// <summary>Shown when true.</summary>
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
-		/// <summary>Name of the sorting layer.</summary>
-		public string sortingLayerName { get; set; } = "Default";
-
-		/// <summary>Order within the sorting layer.</summary>
-		public int sortingOrder { get; set; }
-
 		/// <summary>
 		/// World-space box: the MeshFilter's mesh bounds through the transform, or an empty box at
 		/// the position when there is no mesh.

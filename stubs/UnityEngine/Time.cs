@@ -25,12 +25,6 @@ namespace UnityEngine
 		/// <summary>Seconds the last frame took (scaled); fixedDeltaTime inside FixedUpdate.</summary>
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
 
-		/// <summary>Seconds the last frame took, without timeScale.</summary>
-		public static float unscaledDeltaTime { get { return unscaledDelta; } }
-
-		/// <summary>Time of the last fixed step.</summary>
-		public static float fixedTime { get { return (float)fixedTimeExact; } }
-
 		/// <summary>Seconds between fixed steps (0.02).</summary>
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 

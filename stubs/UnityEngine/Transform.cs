@@ -83,9 +83,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>World space to local space.</summary>
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 p = localRotationValue * Vector3.Scale(localScaleValue, point) + localPositionValue;
@@ -100,7 +97,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
 
 		/// <summary>Moves by the offset in local axes.</summary>
 		public void Translate(Vector3 translation)
@@ -210,11 +206,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public int GetSiblingIndex()
-		{
-			return (object)parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if ((object)parentTransform == null)
@@ -223,9 +214,6 @@ namespace UnityEngine
 			siblings.Remove(this);
 			siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
 		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		/// <summary>The children, in order.</summary>
 		public IEnumerator GetEnumerator()

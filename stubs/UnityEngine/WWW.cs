@@ -39,8 +39,6 @@ namespace UnityEngine
 		/// <summary>The body as UTF-8 text ("" until done).</summary>
 		public string text { get { return isDone && body != null ? Encoding.UTF8.GetString(body) : ""; } }
 
-		/// <summary>The body (empty until done).</summary>
-		public byte[] bytes { get { return isDone && body != null ? body : new byte[0]; } }
 		#endregion
 
 		#region Methods

@@ -40,14 +40,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		get { return currentClip ?? DefaultClip; }
 	}
 
-	/// <summary>
-	/// Index of the shown frame in the current clip.
-	/// </summary>
-	public int CurrentFrame
-	{
-		get { return currentFrame; }
-	}
-
 	tk2dSpriteAnimationClip DefaultClip
 	{
 		get

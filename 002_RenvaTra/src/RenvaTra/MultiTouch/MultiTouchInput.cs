@@ -37,15 +37,6 @@ namespace RenvaTra.MultiTouch
 		}
 
 		/// <summary>
-		/// Stops polling a session added with AddFingerSession.
-		/// </summary>
-		public static void RemoveFingerSession(FingerSession pSession)
-		{
-			_addedSessions.Remove(pSession);
-			_addedSessionsDown.Remove(pSession);
-		}
-
-		/// <summary>
 		/// Reads this frame's touches, mouse and added sessions and calls the listeners.
 		/// </summary>
 		public static void Update()
