@@ -61,10 +61,8 @@ namespace RenvaTra.Applications
 				{
 					Debug.Log ("- loading scene: " + item);
 					
+					// add the scene's root to the list
 					yield return new SceneLoader<SceneRoot> (item, true, (x) => {allSceneRoots.Add (x);}, this.onError, this.onSuccess).GetEnumerator ();
-					
-					// add scene roots to list
-					allSceneRoots.AddRange (module.sceneRoots);
 				}
 				
 				// The roots collected across all scenes replace the array.
