@@ -1,9 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using RenvaTra.Applications;
 using Sequences;
 using Sequences.Actions;
@@ -37,11 +33,7 @@ public class HomeJobTests : EngineTest
 
 			// The settings arrive while home shows; the next visit home offers the video, marked new.
 			SettingsFetcher fetcher = UnityEngine.Object.FindObjectOfType<SettingsFetcher>();
-			for (int i = 0; i < 500 && !fetcher.hasFetched; i++)
-			{
-				Content.Frames(1);
-				Thread.Sleep(10);
-			}
+			SettingsServer.AwaitFetch(fetcher);
 			LevelSelectAndBack(content, home);
 			Assert.True(home.buttonWatchMax.gameObject.activeSelf);
 			Assert.True(home.groupNewVideo.activeSelf);

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using RenvaTra.Globalization;
 using RenvaTra.MultiTouch;
 using RenvaTra.Signals;
@@ -255,11 +251,7 @@ public class MenuPartsTests : EngineTest
 	{
 		SettingsFetcher fetcher = new GameObject("SettingsFetcher").AddComponent<SettingsFetcher>();
 		fetcher.timeoutDuration = 5f;
-		for (int i = 0; i < 300 && !fetcher.hasFetched; i++)
-		{
-			EngineHost.Step();
-			Thread.Sleep(10);
-		}
+		SettingsServer.AwaitFetch(fetcher);
 		Assert.True(fetcher.hasFetched);
 		return fetcher;
 	}

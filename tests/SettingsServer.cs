@@ -2,13 +2,17 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using UnityEngine;
 
 /// <summary>The settings server for tests: serves settings.json on a free port of 127.0.0.1 until disposed.</summary>
 public static class SettingsServer
 {
+	/// <summary>Serves the settings; the machine then counts as reachable, as the server is the test's internet.</summary>
 	public static HttpListener Serve(Func<string> settings, out string url)
 	{
+		EngineHost.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -35,5 +39,15 @@ public static class SettingsServer
 			}
 		});
 		return server;
+	}
+
+	/// <summary>Steps frames, a few a second of the wall clock, until the fetcher has its settings (ten seconds at most).</summary>
+	public static void AwaitFetch(SettingsFetcher fetcher)
+	{
+		for (int i = 0; i < 200 && !fetcher.hasFetched; i++)
+		{
+			Thread.Sleep(50);
+			EngineHost.Step();
+		}
 	}
 }

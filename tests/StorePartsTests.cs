@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// The swag store and the purchases (issue 4): buying with gold, queued unlocks, the discount price,
-/// the bought lives and flags tiers, the first-run bonus gold and equipped parts on the rig.
+/// the bought lives and flags tiers and equipped parts on the rig (the first-run bonus gold is job 30's, in StoreJobTests).
 /// </summary>
 public class StorePartsTests : EngineTest
 {
@@ -178,24 +178,6 @@ public class StorePartsTests : EngineTest
 		Assert.Equal(3, design.GetMaxFlags());
 		Assert.Equal(3, design.GetMaxFlagsNextTier());
 		Assert.Null(UnibillUtility.GetNextFlagsTier());
-	}
-
-	[Fact]
-	public void TheFirstRunBonusGoldIsCreditedOnce()
-	{
-		new GameObject("ApplicationRoot").AddComponent<ApplicationRoot>();
-		EngineHost.Step();
-		Assert.Equal(UnibillUtility.LoadState.LOADED, UnibillUtility.loadState);
-		Assert.Equal(50000, Gold);
-		UnibillUtility.Load();
-		Assert.Equal(50000, Gold);
-
-		// The player quits; the next run starts the program again.
-		Application.Quit();
-		NewRun();
-		new GameObject("ApplicationRoot").AddComponent<ApplicationRoot>();
-		EngineHost.Step();
-		Assert.Equal(50000, Gold);
 	}
 
 	[Fact]

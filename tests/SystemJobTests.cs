@@ -1,10 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using InControl;
 using RenvaTra.Globalization;
 using UnityEngine;
@@ -55,11 +50,7 @@ public class SystemJobTests : EngineTest
 				episodes[i] = Build.Make<MeshRenderer>("Episode" + i, images.transform);
 			images.Validate();
 			SettingsFetcher fetcher = Object.FindObjectOfType<SettingsFetcher>();
-			for (int i = 0; i < 300 && !fetcher.hasFetched; i++)
-			{
-				Content.Frames(1);
-				Thread.Sleep(10);
-			}
+			SettingsServer.AwaitFetch(fetcher);
 			Content.Press(KeyCode.Space);
 			content.Reach<StateHome>();
 			Content.Frames(2);
