@@ -17,31 +17,5 @@ public class PoolFireballLarge : FixedSizePool<FireballLarge>
 		pInstance.Activate(this);
 	}
 
-	protected override void BeforePoolCreated() {}
-	protected override void OnPoolCreated() {}
-	protected override void OnPoolSizeChange() {}
-
-	#endregion
-	#region Public Functions
-
-	/// <summary>
-	/// Returns every object in use. Walks backwards because ReturnToPool removes the entry from
-	/// inUse.
-	/// </summary>
-	public void ReturnAllToPool()
-	{
-		for (int i = poolHome.inUse.Count - 1; i >= 0; i--)
-		{
-			if (poolHome.inUse[i] is FireballLarge)
-			{
-				ReturnToPool(poolHome.inUse[i] as FireballLarge);
-			}
-			else
-			{
-				Debug.LogWarning(string.Format("Pool contains non FireballLarge object: {0}", poolHome.inUse[i].name));
-			}
-		}
-	}
-
 	#endregion
 }

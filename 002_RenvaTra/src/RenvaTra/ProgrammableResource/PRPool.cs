@@ -43,17 +43,23 @@ namespace RenvaTra.ProgrammableResource
 		/// <summary>
 		/// Called before CreatePool makes the home.
 		/// </summary>
-		protected abstract void BeforePoolCreated ();
+		protected virtual void BeforePoolCreated ()
+		{
+		}
 
 		/// <summary>
 		/// Called once CreatePool has filled the home.
 		/// </summary>
-		protected abstract void OnPoolCreated ();
+		protected virtual void OnPoolCreated ()
+		{
+		}
 
 		/// <summary>
 		/// Called whenever items were made.
 		/// </summary>
-		protected abstract void OnPoolSizeChange ();
+		protected virtual void OnPoolSizeChange ()
+		{
+		}
 
 		#endregion
 		#region IPRPool members
@@ -135,6 +141,25 @@ namespace RenvaTra.ProgrammableResource
 			UpdateName ();
 
 			return item;
+		}
+
+		/// <summary>
+		/// Returns every item in use. Walks backwards because ReturnToPool removes the entry from
+		/// inUse.
+		/// </summary>
+		public void ReturnAllToPool ()
+		{
+			for (int i = poolHome.inUse.Count - 1; i >= 0; i--)
+			{
+				if (poolHome.inUse[i] is T)
+				{
+					ReturnToPool (poolHome.inUse[i] as T);
+				}
+				else
+				{
+					Debug.LogWarning (string.Format ("Pool contains non {0} object: {1}", typeof(T).Name, poolHome.inUse[i].name));
+				}
+			}
 		}
 
 		/// <summary>
