@@ -30,6 +30,7 @@ public class Content
 	public Content(int levelCount = 3)
 	{
 		SettingsFetcher.SETTINGS_JSON_URL = "http://127.0.0.1:9/settings.json";
+		Catalogue();
 		design = ScriptableObject.CreateInstance<GameDesign>();
 		design.baseLives = 3;
 		design.flagsForTier = new[] { 1, 2, 3 };
@@ -50,6 +51,17 @@ public class Content
 		global.database.attributes.AddRange(levels);
 		Module<ModuleGUI>("ModuleGUI", "SceneGUI", BuildGUI);
 		Module<ModuleGame>("ModuleGame", "SceneGame", BuildGame);
+	}
+
+	/// <summary>The billing catalogue that the game's inventory file would hold: its products and the gold packs' amounts.</summary>
+	public static void Catalogue()
+	{
+		Dictionary<string, decimal> packs = new Dictionary<string, decimal>
+		{
+			{ UnibillUtility.GOLD_SMALL, 10000m }, { UnibillUtility.GOLD_MEDIUM, 50000m }, { UnibillUtility.GOLD_LARGE, 100000m }
+		};
+		Unibiller.HostFillCatalogue(UnibillUtility.CURRENCY_GOLD, packs, UnibillUtility.INCREASE_LIVES_TIER_1, UnibillUtility.INCREASE_LIVES_TIER_2,
+			UnibillUtility.INCREASE_LIVES_TIER_3, UnibillUtility.INCREASE_LIVES_TIER_4, UnibillUtility.INCREASE_LIVES_TIER_5, UnibillUtility.INCREASE_FLAGS_TIER_1);
 	}
 
 	T Module<T>(string path, string scene, Action builder) where T : ApplicationModule

@@ -151,6 +151,7 @@ public class StorePartsTests : EngineTest
 	[Fact]
 	public void OwnedLivesAndFlagsTiersGiveTheMaximaAndTheNextTier()
 	{
+		Content.Catalogue();
 		GameDesign design = ScriptableObject.CreateInstance<GameDesign>();
 		design.baseLives = 3;
 		design.livesPerBoughtTier = 2;

@@ -1,6 +1,4 @@
 // Stand-in for Unibill's Unibiller (billing for an offline, unpaid player: local currency balances, purchases fail).
-// Gold pack amounts are plain data of this stand-in (the real ones lived in an inventory file that is not in the tree):
-// small 10000, medium 50000, large 100000 gold.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,56 +6,18 @@ using UnityEngine;
 using Unibill;
 
 /// <summary>
-/// Billing as an offline, unpaid player sees it: the catalogue knows the game's product ids
-/// without prices, currency balances are kept in PlayerPrefs, every purchase fails and a restore
-/// finds nothing. Purchase counts are 0 unless a host sets one.
+/// Billing as an offline, unpaid player sees it: the catalogue holds what the host fills it with
+/// (the game's inventory file is not in this source), without prices; currency balances are kept in
+/// PlayerPrefs, every purchase fails and a restore finds nothing. Purchase counts are 0 unless a host sets one.
 /// </summary>
 public static class Unibiller
 {
-	#region Catalogue
-	const string GOLD = "Gold";
-	const string GOLD_SMALL = "se.renvatra.shewantsmedead.goldsmall.test";
-	const string GOLD_MEDIUM = "se.renvatra.shewantsmedead.goldmedium.test";
-	const string GOLD_LARGE = "se.renvatra.shewantsmedead.goldlarge.test";
-
-	static readonly string[] productIds = new string[]
-	{
-		"se.renvatra.shewantsmedead.increaselivestier1.test",
-		"se.renvatra.shewantsmedead.increaselivestier2.test",
-		"se.renvatra.shewantsmedead.increaselivestier3.test",
-		"se.renvatra.shewantsmedead.increaselivestier4.test",
-		"se.renvatra.shewantsmedead.increaselivestier5.test",
-		"se.renvatra.shewantsmedead.increaseflagstier1.test",
-		GOLD_SMALL,
-		GOLD_MEDIUM,
-		GOLD_LARGE
-	};
-
-	/// <summary>
-	/// Gold credited per gold pack (plain data, see the top of the file).
-	/// </summary>
-	static Dictionary<string, decimal> GoldMappings()
-	{
-		Dictionary<string, decimal> mappings = new Dictionary<string, decimal>();
-		mappings[GOLD_SMALL] = 10000m;
-		mappings[GOLD_MEDIUM] = 50000m;
-		mappings[GOLD_LARGE] = 100000m;
-		return mappings;
-	}
-	#endregion
-
 	#region Data (Consider as private)
 	const string BALANCE_KEY_PREFIX = "Unibiller.Balance.";
 	static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
 	static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
-	static Biller _biller;
-	#endregion
-
-	#region Constructors
-	static Unibiller()
-	{
-		FillCatalogue();
-	}
+	static readonly List<VirtualCurrency> currencies = new List<VirtualCurrency>();
+	static readonly Biller _biller = new Biller(new InventoryDatabase(currencies));
 	#endregion
 
 	#region Events
@@ -101,19 +61,11 @@ public static class Unibiller
 	}
 
 	/// <summary>
-	/// The biller, whose inventory database holds the Gold currency and its pack amounts.
+	/// The biller, whose inventory database holds the currencies that the host filled in, with their pack amounts.
 	/// </summary>
 	public static Biller biller
 	{
-		get
-		{
-			if (_biller == null)
-			{
-				VirtualCurrency gold = new VirtualCurrency { currencyId = GOLD, mappings = GoldMappings() };
-				_biller = new Biller(new InventoryDatabase(new List<VirtualCurrency> { gold }));
-			}
-			return _biller;
-		}
+		get { return _biller; }
 	}
 	#endregion
 
@@ -203,13 +155,6 @@ public static class Unibiller
 			onTransactionsRestored(false);
 	}
 
-	static void FillCatalogue()
-	{
-		items.Clear();
-		for (int i = 0; i < productIds.Length; i++)
-			items[productIds[i]] = new PurchasableItem(productIds[i]);
-	}
-
 	static void SetBalance(string currencyId, decimal balance)
 	{
 		PlayerPrefs.SetString(BALANCE_KEY_PREFIX + currencyId, balance.ToString(CultureInfo.InvariantCulture));
@@ -230,12 +175,26 @@ public static class Unibiller
 	}
 
 	/// <summary>
-	/// Host-only: back to the state before Initialise (the game's catalogue only, no purchase
-	/// counts, no handlers). Balances stay in PlayerPrefs.
+	/// Host-only: fills the catalogue as the game's inventory file would: the products of these ids, and a
+	/// currency whose packs (also products) credit the amounts given.
+	/// </summary>
+	public static void HostFillCatalogue(string currencyId, Dictionary<string, decimal> packs, params string[] productIds)
+	{
+		foreach (string id in productIds)
+			items[id] = new PurchasableItem(id);
+		foreach (string id in packs.Keys)
+			items[id] = new PurchasableItem(id);
+		currencies.Add(new VirtualCurrency { currencyId = currencyId, mappings = packs });
+	}
+
+	/// <summary>
+	/// Host-only: back to the state before Initialise (an empty catalogue, no purchase counts,
+	/// no handlers). Balances stay in PlayerPrefs.
 	/// </summary>
 	public static void HostReset()
 	{
-		FillCatalogue();
+		items.Clear();
+		currencies.Clear();
 		purchaseCounts.Clear();
 		Initialised = false;
 		onBillerReady = null;
