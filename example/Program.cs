@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The start, doing the engine's part and no more: a GameObject with ApplicationRoot, frames stepped, the log printed.
-/// The game's scenes and assets are not part of this source, so the run goes on until the first of them is asked for.
+/// The game's scenes and assets are not part of this source, so the run goes on until the first of them is asked for,
+/// then quits.
 /// </summary>
 public static class Program
 {
@@ -13,5 +14,7 @@ public static class Program
 		{
 			EngineHost.Step();
 		}
+		// The run ends as the engine ends one: the application quits, and PlayerPrefs are saved.
+		Application.Quit();
 	}
 }

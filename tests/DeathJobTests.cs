@@ -56,10 +56,11 @@ public class DeathJobTests : EngineTest
 		Content content = new Content();
 		LevelContent level = new LevelContent(content);
 		TrapFireball thrower = null;
+		TrapPress press = null;
 		level.extras = scene =>
 		{
 			// A press over the start point, up (its danger off) until its first true beat, and a fireball trap over the checkpoint.
-			TrapPress press = Part<TrapPress>(scene, "TrapPress", LevelContent.startAt);
+			press = Part<TrapPress>(scene, "TrapPress", LevelContent.startAt);
 			press.states = new[] { "PressStayAtUp", "PressDown" };
 			press.beatPattern = Pattern(false, false, false, true, false, false, false, false);
 			Build.Set(press, "beatPatternOffsetStates", new[] { "PressDown", "PressUp" });
@@ -98,6 +99,8 @@ public class DeathJobTests : EngineTest
 		Assert.Equal(4, ticks);
 		content.Reach<StateGameReset>();
 		Assert.Equal("02", hud.livesText.text);
+		// The reset puts the press up, whose clip lifts the danger off the start point (the stand-in's clips move no collider).
+		press.GetComponentInChildren<KillZone>().GetComponent<Collider2D>().enabled = false;
 
 		// Standing under the fireball trap: a ball thrown on its beat falls on the player and goes back to the pool.
 		content.Reach<StateGameRunning>();

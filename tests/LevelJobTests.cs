@@ -180,7 +180,10 @@ public class LevelJobTests : EngineTest
 	{
 		Content content = new Content(2);
 		LevelContent.Short(content, 0, LevelContent.startAt, 6f);
-		LevelContent.Short(content, 1, LevelContent.startAt, 6f);
+		// The next level starts further left, with a checkpoint where the last one started: reached only when passed.
+		Checkpoint passed = null;
+		LevelContent.Short(content, 1, LevelContent.startAt - Vector3.right * 2f, 6f, scene =>
+			(passed = Build.Make<Checkpoint>("Checkpoint1", scene)).transform.position = LevelContent.startAt + Vector3.right * 0.5f);
 		GameDesign design = content.design;
 		design.baseRewardForLevelCompletion = 100;
 		design.rewardTimesLevelNumber = 10;
@@ -233,6 +236,7 @@ public class LevelJobTests : EngineTest
 			// The store's exit leads on to the next level, the last: the first done today (×1.5); Home goes home.
 			Content.Tap(Object.FindObjectOfType<ViewSwagStore>().buttonExit);
 			Assert.Equal(new[] { "Level2" }, RunUntil<StateGameResult>(content));
+			Assert.Same(passed, Object.FindObjectOfType<GameRoot>().player.currentCheckpoint);
 			Content.Frames(30);
 			// (100 + (10·2 + 2·5)·1.2 + 30) · 2 = 332, and half of it again for the first today.
 			Assert.Equal("+332", result.textGoldBonus.text);

@@ -187,7 +187,7 @@ public class LevelPartsTests : EngineTest
 	}
 
 	[Fact]
-	public void TheGoalCallsEnterAndExitAndThePlayerRunsOnInside()
+	public void APausedPlayerStaysStillInTheGoalUntilResumedThenRunsOnOut()
 	{
 		Ground(-10f, 100f, 0f);
 		Goal goal = Build.Make<Goal>("GoalZone");
@@ -200,8 +200,15 @@ public class LevelPartsTests : EngineTest
 		EngineHost.SetKey(KeyCode.RightArrow, true);
 		Until(() => log.Count > 0);
 		EngineHost.SetKey(KeyCode.RightArrow, false);
+
+		// Paused as the pause menu and the stores pause it: still, and still inside.
+		player.Pause();
+		float x = player.transform.position.x;
+		Frames(60);
+		Assert.Equal(x, player.transform.position.x);
 		Assert.Equal(new[] { "enter" }, log);
 
+		player.Resume();
 		Until(() => log.Count > 1, 120);
 		Assert.Equal(new[] { "enter", "exit" }, log);
 		Assert.True(player.transform.position.x > 6f);

@@ -5,7 +5,7 @@ using Xunit;
 public class MenuJobTests : EngineTest
 {
 	[Fact]
-	public void StartRunsThroughSplashAndIntroToHomeAndAKeySkipsTheIntro()
+	public void StartRunsThroughSplashAndIntroToHomeAndAFingerSkipsTheIntro()
 	{
 		Content content = new Content();
 		content.Start();
@@ -14,9 +14,9 @@ public class MenuJobTests : EngineTest
 		Content.Frames(30);
 		Assert.IsType<StateIntroSequence>(content.State);
 
-		EngineHost.SetKey(KeyCode.Space, true);
+		EngineHost.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Began, position = new Vector2(100f, 100f) });
 		Content.Frames(1);
-		EngineHost.SetKey(KeyCode.Space, false);
+		EngineHost.SetTouches();
 		content.Reach<StateHome>(5);
 		Content.Frames(2);
 		ViewHome home = Object.FindObjectOfType<ViewHome>();

@@ -79,6 +79,7 @@ public class PlayerController : PVMonoBehaviour
 	bool controlActive;
 	bool paused;
 	Vector2 pausedVelocity;
+	float pausedGravityScale;
 
 	bool grounded;
 	bool jumpWasHeld;
@@ -139,7 +140,7 @@ public class PlayerController : PVMonoBehaviour
 		alive = true;
 		dying = false;
 		inGoal = false;
-		paused = false;
+		Resume();
 		physicsActive = false;
 		grounded = false;
 		holdingJump = false;
@@ -188,7 +189,7 @@ public class PlayerController : PVMonoBehaviour
 	}
 
 	/// <summary>
-	/// Freezes the player where it is; Resume gives back its velocity.
+	/// Freezes the player where it is, keeping its contacts; Resume gives back its velocity.
 	/// </summary>
 	public void Pause()
 	{
@@ -198,6 +199,8 @@ public class PlayerController : PVMonoBehaviour
 		}
 
 		pausedVelocity = rb.velocity;
+		pausedGravityScale = rb.gravityScale;
+		rb.gravityScale = 0f;
 		paused = true;
 		UpdateBody();
 	}
@@ -210,6 +213,7 @@ public class PlayerController : PVMonoBehaviour
 		}
 
 		paused = false;
+		rb.gravityScale = pausedGravityScale;
 		UpdateBody();
 
 		if (IsMoving())
@@ -482,13 +486,14 @@ public class PlayerController : PVMonoBehaviour
 	}
 
 	/// <summary>
-	/// A body that may not move is made kinematic and still, so it keeps its trigger contacts.
+	/// A body that may not move is still. Paused, it stays dynamic without gravity, so it keeps its
+	/// trigger contacts; otherwise it is kinematic and touches no zone until it moves again.
 	/// </summary>
 	void UpdateBody()
 	{
 		bool moving = IsMoving();
 
-		rb.isKinematic = !moving;
+		rb.isKinematic = !physicsActive || !alive;
 
 		if (!moving)
 		{

@@ -23,7 +23,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !heldLastFrame.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && heldLastFrame.Contains(key); }
 
-		/// <summary>Any key or mouse button pressed this frame.</summary>
+		/// <summary>Any key or mouse button pressed this frame, or a touch that begins (the engine turns touches into mouse presses).</summary>
 		public static bool anyKeyDown
 		{
 			get
@@ -31,6 +31,11 @@ namespace UnityEngine
 				foreach (KeyCode key in held)
 				{
 					if (!heldLastFrame.Contains(key))
+						return true;
+				}
+				foreach (Touch touch in currentTouches)
+				{
+					if (touch.phase == TouchPhase.Began)
 						return true;
 				}
 				return false;

@@ -227,8 +227,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The pair when a trigger overlaps another collider (one of them with a body), or two solid boxes touch (one of them
-		/// with a dynamic body); else null. Colliders of the same body never pair.
+		/// The pair when a trigger overlaps another collider, or two solid boxes touch, one of them with a dynamic body (as in
+		/// the engine, a kinematic body touches no static or kinematic one); else null. Colliders of the same body never pair.
 		/// </summary>
 		private static Pair Touch(Entry a, Entry b)
 		{
@@ -240,7 +240,7 @@ namespace UnityEngine
 			bool trigger = a.collider.isTrigger || b.collider.isTrigger;
 			if (trigger)
 			{
-				if ((a.body == null && b.body == null) || ox <= 0f || oy <= 0f)
+				if ((!IsDynamic(a.body) && !IsDynamic(b.body)) || ox <= 0f || oy <= 0f)
 				{
 					return null;
 				}
