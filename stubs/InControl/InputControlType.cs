@@ -6,7 +6,6 @@ namespace InControl
 	/// </summary>
 	public enum InputControlType
 	{
-		None,
 		LeftStickUp,
 		LeftStickDown,
 		LeftStickLeft,
@@ -25,7 +24,6 @@ namespace InControl
 		RightBumper,
 		Action1,
 		Action2,
-		Action3,
 		Action4,
 		Command
 	}

@@ -6,16 +6,7 @@ namespace InControl
 	/// </summary>
 	public enum Key
 	{
-		None,
-		Escape,
-		Return,
-		Space,
-		Tab,
-		Backspace,
-		LeftArrow,
-		RightArrow,
-		UpArrow,
-		DownArrow,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+		Escape, Space, Backspace, LeftArrow, RightArrow, UpArrow, DownArrow,
+		D, E, F, Q
 	}
 }

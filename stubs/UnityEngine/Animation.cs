@@ -98,13 +98,6 @@ namespace UnityEngine
 				m_AnchorTime = Time.time;
 			}
 		}
-
-		/// <summary>Time over the clip length.</summary>
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 		#endregion
 
 		#region Clock
@@ -234,12 +227,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Plays the named state at once (no fade).</summary>
-		public void CrossFade(string animation, float fadeLength = 0.3f)
-		{
-			Play(animation);
-		}
-
 		/// <summary>Stops and rewinds every state.</summary>
 		public void Stop()
 		{
@@ -250,28 +237,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Stops and rewinds the named state.</summary>
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
 		/// <summary>True while any state plays.</summary>
 		public bool isPlaying
 		{
 			get { return m_States.Exists(s => s.enabled); }
-		}
-
-		/// <summary>True while the named state plays.</summary>
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
 		}
 
 		/// <summary>Would apply the current poses; there are none.</summary>

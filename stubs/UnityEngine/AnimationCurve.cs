@@ -16,14 +16,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Construction
-		public Keyframe(float time, float value)
-		{
-			m_Time = time;
-			m_Value = value;
-			m_InTangent = 0f;
-			m_OutTangent = 0f;
-		}
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			m_Time = time;
@@ -81,9 +73,6 @@ namespace UnityEngine
 				m_Keys = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToArray();
 			}
 		}
-
-		/// <summary>Number of keys.</summary>
-		public int length { get { return m_Keys.Length; } }
 		#endregion
 
 		#region Evaluation

@@ -232,12 +232,6 @@ namespace UnityEngine
 		{
 			m_Floats[name] = value;
 		}
-
-		public float GetFloat(string name)
-		{
-			float v;
-			return m_Floats.TryGetValue(name, out v) ? v : 0f;
-		}
 		#endregion
 
 		#region Machine

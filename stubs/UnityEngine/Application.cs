@@ -72,12 +72,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>Writes a blank file under the name (there is no picture to take).</summary>
-		public static void CaptureScreenshot(string filename)
-		{
-			CaptureScreenshot(filename, 0);
-		}
-
-		/// <summary>Writes a blank file under the name (there is no picture to take).</summary>
 		public static void CaptureScreenshot(string filename, int superSize)
 		{
 			File.WriteAllBytes(filename, new byte[0]);
@@ -112,15 +106,12 @@ namespace UnityEngine
 	/// </summary>
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
 		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13,
-		PS4 = 25,
-		XboxOne = 27
+		PS4 = 25
 	}
 
 	/// <summary>
@@ -129,7 +120,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 }

@@ -34,23 +34,6 @@ namespace UnityEngine
 			return coroutine;
 		}
 
-		/// <summary>Stops the coroutine started with this routine.</summary>
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-			{
-				if (c.routine == routine)
-					c.Stop();
-			}
-		}
-
-		/// <summary>Stops the coroutine.</summary>
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				routine.Stop();
-		}
-
 		/// <summary>Stops every coroutine of this script.</summary>
 		public void StopAllCoroutines()
 		{

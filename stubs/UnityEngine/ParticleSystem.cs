@@ -67,13 +67,6 @@ namespace UnityEngine
 			m_PausedAt = Time.time;
 		}
 
-		/// <summary>Removes all particles.</summary>
-		public void Clear()
-		{
-			if (m_Started && m_EmitEnd <= Now())
-				m_Started = false;
-		}
-
 		/// <summary>True from Play until emission and the particles' lifetime have ended (false while paused).</summary>
 		public bool isPlaying
 		{

@@ -1,15 +1,12 @@
 // Stand-in for UnityEngine.Renderer and UnityEngine.MeshRenderer (no drawing: the state callers read).
-using System;
 
 namespace UnityEngine
 {
-	/// <summary>Draws nothing; keeps enabled, sorting, materials and world bounds.</summary>
+	/// <summary>Draws nothing; keeps enabled and world bounds.</summary>
 	public class Renderer : Component
 	{
 		#region Fields
 		bool m_Enabled = true;
-		Material[] m_Materials = new Material[0];
-		bool m_Instanced;
 		#endregion
 
 		#region State
@@ -38,68 +35,6 @@ namespace UnityEngine
 					world.Encapsulate(m.MultiplyPoint3x4(c + corner));
 				}
 				return world;
-			}
-		}
-		#endregion
-
-		#region Materials
-		/// <summary>The first shared material.</summary>
-		public Material sharedMaterial
-		{
-			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-			set
-			{
-				m_Materials = new Material[] { value };
-				m_Instanced = false;
-			}
-		}
-
-		/// <summary>The shared materials.</summary>
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])m_Materials.Clone(); }
-			set
-			{
-				m_Materials = value != null ? (Material[])value.Clone() : new Material[0];
-				m_Instanced = false;
-			}
-		}
-
-		/// <summary>This renderer's own copy of the first material (copied on first use).</summary>
-		public Material material
-		{
-			get
-			{
-				Instance();
-				return sharedMaterial;
-			}
-			set { sharedMaterial = value; }
-		}
-
-		/// <summary>This renderer's own copies of its materials (copied on first use).</summary>
-		public Material[] materials
-		{
-			get
-			{
-				Instance();
-				return sharedMaterials;
-			}
-			set { sharedMaterials = value; }
-		}
-
-		void Instance()
-		{
-			if (m_Instanced)
-				return;
-			m_Instanced = true;
-			for (int i = 0; i < m_Materials.Length; i++)
-			{
-				if (m_Materials[i] != null)
-				{
-					Material copy = new Material(m_Materials[i]);
-					copy.name = m_Materials[i].name + " (Instance)";
-					m_Materials[i] = copy;
-				}
 			}
 		}
 		#endregion

@@ -33,9 +33,6 @@ namespace UnityEngine
 		/// <summary>Whether the load has finished.</summary>
 		public bool isDone { get { return done; } }
 
-		/// <summary>0 until done, then 1.</summary>
-		public float progress { get { return done ? 1f : 0f; } }
-
 		internal void Complete()
 		{
 			done = true;

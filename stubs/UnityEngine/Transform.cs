@@ -69,9 +69,7 @@ namespace UnityEngine
 			get { return (object)parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue); }
 		}
 
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		/// <summary>Local space to world space.</summary>
 		public Matrix4x4 localToWorldMatrix
@@ -97,12 +95,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
-		/// <summary>Moves by the offset in local axes.</summary>
-		public void Translate(Vector3 translation)
-		{
-			position = position + TransformDirection(translation);
-		}
 
 		private static float Divide(float a, float b)
 		{
@@ -204,15 +196,6 @@ namespace UnityEngine
 					return true;
 			}
 			return false;
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if ((object)parentTransform == null)
-				return;
-			List<Transform> siblings = parentTransform.children;
-			siblings.Remove(this);
-			siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
 		}
 
 		/// <summary>The children, in order.</summary>

@@ -37,16 +37,6 @@ namespace UnityEngine
 
 		/// <summary>Squared length of the vector.</summary>
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-
-		/// <summary>The vector with length 1 (zero when too short).</summary>
-		public Vector3 normalized
-		{
-			get
-			{
-				float m = magnitude;
-				return m > 1E-05f ? this / m : zero;
-			}
-		}
 		#endregion
 
 		#region Static methods

@@ -8,11 +8,6 @@ public class tk2dSpriteDefinition
 {
 	#region Data (Consider as public)
 	/// <summary>
-	/// Name of the sprite.
-	/// </summary>
-	public string name;
-
-	/// <summary>
 	/// Local bounds: [0] is the centre, [1] the size.
 	/// </summary>
 	public Vector3[] boundsData = new Vector3[] { Vector3.zero, Vector3.zero };

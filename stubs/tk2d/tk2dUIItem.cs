@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// A pressable UI item. No pointer reaches it in the stand-in: a host or test presses it
-/// through SimulatePress, SimulateRelease or SimulateClick.
+/// through SimulatePress and SimulateRelease.
 /// </summary>
 public class tk2dUIItem : MonoBehaviour
 {
@@ -54,15 +54,6 @@ public class tk2dUIItem : MonoBehaviour
 			OnUp();
 		if (releasedInside && OnClick != null)
 			OnClick();
-	}
-
-	/// <summary>
-	/// Host-side: a press and a release inside.
-	/// </summary>
-	public void SimulateClick()
-	{
-		SimulatePress();
-		SimulateRelease(true);
 	}
 	#endregion
 }
