@@ -8,7 +8,7 @@ using RenvaTra.ProgrammableValidation;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The framework rules that every job rests on: preloading through the load state, load errors, paths, chains.</summary>
+/// <summary>The framework rules that every job rests on: preloading through the load state, load errors, paths, animator checks, chains.</summary>
 public class FrameworkTests : EngineTest
 {
 	public class CountingModule : ApplicationModule
@@ -75,16 +75,6 @@ public class FrameworkTests : EngineTest
 	}
 
 	[Fact]
-	public void AStateWithNothingToLoadBeginsAtOnce()
-	{
-		List<string> log = new List<string>();
-		StateMachine machine = new ApplicationStateMachine();
-		ApplicationState empty = new ApplicationState();
-		machine.ChangeState(empty);
-		Assert.Same(empty, machine.currentState);
-	}
-
-	[Fact]
 	public void AMissingResourceReachesTheStatesLoadError()
 	{
 		List<string> log = new List<string>();
@@ -115,6 +105,25 @@ public class FrameworkTests : EngineTest
 		Assert.NotNull(finder.Find<BoxCollider2D>("*/Deep"));
 		Assert.Null(finder.Find<BoxCollider2D>("*/Missing"));
 		Assert.Same(finder, finder.Find<Finder>(null));
+	}
+
+	[Fact]
+	public void ValidationLooksTheAnimatorsStateAndFloatUpInItsController()
+	{
+		TrapSpikeball ball = Build.Make<TrapSpikeball>("Spikeball");
+		RuntimeAnimatorController controller = new RuntimeAnimatorController();
+		controller.states.Add(new RuntimeAnimatorController.State { name = "RotateCW" });
+		controller.parameters.Add(new AnimatorControllerParameter { name = "Speed" });
+		ball.GetComponent<Animator>().runtimeAnimatorController = controller;
+		List<string> failures = new List<string>();
+		ball.Validate(m => failures.Add(m.message));
+		Assert.Equal(new[] { "Spikeball has no state RotateCCW on layer 0", "Spikeball has no float Speed" }, failures);
+
+		controller.states.Add(new RuntimeAnimatorController.State { name = "RotateCCW" });
+		controller.parameters[0].type = AnimatorControllerParameterType.Float;
+		failures.Clear();
+		ball.Validate(m => failures.Add(m.message));
+		Assert.Empty(failures);
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Net;
 using RenvaTra.Applications;
 using Sequences;
 using Sequences.Actions;
@@ -10,46 +9,31 @@ using Xunit;
 public class HomeJobTests : EngineTest
 {
 	[Fact]
-	public void HomeCountsDeathsQuitsShowsTheNewVideoUntilSeenAndLeadsToLevelSelectAndStore()
+	public void HomeCountsDeathsQuitsAndLeadsToLevelSelectAndStore()
 	{
 		PlayerPrefs.SetString("deaths", "{\"deaths\":10000}");
 		PlayerPrefs.Save();
-		string url;
-		using (HttpListener server = SettingsServer.Serve(() => "{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\",\"index\":2}}", out url))
-		{
-			Content content = new Content();
-			SettingsFetcher.SETTINGS_JSON_URL = url;
-			content.Home();
-			ViewHome home = UnityEngine.Object.FindObjectOfType<ViewHome>();
-			Assert.Equal(">9999", home.textDeathCounter.text);
+		Content content = new Content();
+		content.Home();
+		ViewHome home = UnityEngine.Object.FindObjectOfType<ViewHome>();
+		Assert.Equal(">9999", home.textDeathCounter.text);
 
-			EngineHost.SetKey(KeyCode.Escape, true);
-			Content.Frames(1);
-			EngineHost.SetKey(KeyCode.Escape, false);
-			Assert.True(Application.quitRequested);
-			Application.quitRequested = false;
-			Content.Tap(home.buttonQuit);
-			Assert.True(Application.quitRequested);
+		EngineHost.SetKey(KeyCode.Escape, true);
+		Content.Frames(1);
+		EngineHost.SetKey(KeyCode.Escape, false);
+		Assert.True(Application.quitRequested);
+		Application.quitRequested = false;
+		Content.Tap(home.buttonQuit);
+		Assert.True(Application.quitRequested);
 
-			// The settings arrive while home shows; the next visit home offers the video, marked new.
-			SettingsFetcher fetcher = UnityEngine.Object.FindObjectOfType<SettingsFetcher>();
-			SettingsServer.AwaitFetch(fetcher);
-			LevelSelectAndBack(content, home);
-			Assert.True(home.buttonWatchMax.gameObject.activeSelf);
-			Assert.True(home.groupNewVideo.activeSelf);
-			Content.Tap(home.buttonWatchMax);
-			Assert.Equal(new[] { "http://video.test/max" }, Application.openedURLs);
-			LevelSelectAndBack(content, home);
-			Assert.False(home.groupNewVideo.activeSelf);
-
-			Content.Tap(home.buttonSwagStore);
-			content.Reach<StateSwagStore>();
-			Content.Frames(2);
-			Assert.NotNull(UnityEngine.Object.FindObjectOfType<ViewSwagStore>());
-		}
+		LevelSelectAndBack(content, home);
+		Content.Tap(home.buttonSwagStore);
+		content.Reach<StateSwagStore>();
+		Content.Frames(2);
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<ViewSwagStore>());
 	}
 
-	static void LevelSelectAndBack(Content content, ViewHome home)
+	internal static void LevelSelectAndBack(Content content, ViewHome home)
 	{
 		Content.Tap(home.buttonLevelSelect);
 		content.Reach<StateLevelSelect>();

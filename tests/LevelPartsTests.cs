@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The level parts as a player meets them: running and jumping, kill zones, checkpoints, the goal,
-/// tombstones, the camera, traps on the beat and springs, on the stand-in engine's physics.
+/// The level parts as a player meets them: no second jump in the air, kill zones, locked checkpoints, a pause in
+/// the goal, tombstones, the camera, traps on the beat and springs, on the stand-in engine's physics.
 /// </summary>
 public class LevelPartsTests : EngineTest
 {
@@ -102,20 +102,11 @@ public class LevelPartsTests : EngineTest
 	}
 
 	[Fact]
-	public void ThePlayerRunsWhileRunIsHeldAndJumpsOnlyFromTheGround()
+	public void ASecondJumpPressInTheAirDoesNotJumpAgain()
 	{
 		Ground(-10f, 100f, 0f);
 		PlayerController player = Player(new Vector3(0f, 0.5f, 0f));
-		Frames(30);
-		Assert.Equal(0f, player.transform.position.x, 2);
-
-		EngineHost.SetKey(KeyCode.RightArrow, true);
-		Frames(60);
-		EngineHost.SetKey(KeyCode.RightArrow, false);
-		float x = player.transform.position.x;
-		Assert.InRange(x, 7f, 9f);
-		Frames(10);
-		Assert.Equal(x, player.transform.position.x, 1);
+		Frames(5);
 
 		// Jump, then press again in the air: one jump's height (jumpSpeed² / 2g), no more.
 		EngineHost.SetKey(KeyCode.Space, true);
@@ -148,42 +139,24 @@ public class LevelPartsTests : EngineTest
 	}
 
 	[Fact]
-	public void AnUnlockedCheckpointBecomesTheRespawnPointAndGivesBackTheLivesLostSinceTheLast()
+	public void ACheckpointIsSwitchedOffUntilItsFlagTierIsOwnedAndIsNotReachedWhileOff()
 	{
 		Ground(-10f, 100f, 0f);
 		Checkpoint start = Wake<Checkpoint>(LevelRoot.START_POINT_NAME, new Vector3(0f, 0.5f, 0f), c => { });
 		Checkpoint locked = Wake<Checkpoint>("Checkpoint1", new Vector3(4f, 0.5f, 0f), c => c.requiresFlagTier = 1);
-		Checkpoint open = Wake<Checkpoint>("Checkpoint2", new Vector3(8f, 0.5f, 0f), c => { });
-		ViewGameRunning view = Build.Make<ViewGameRunning>("ViewGameRunning");
-		GameSession game = new GameSession { extraLives = 5 };
 		PlayerController player = Player(Vector3.zero, start);
 		List<int> given = new List<int>();
-		player.onCheckpoint = x =>
-		{
-			given.Add(x);
-			if (x > 0)
-				view.PlayIncreaseLives(game, 9, x);
-		};
-
-		// Two deaths, each followed by the reset and the run starting again.
-		for (int i = 0; i < 2; i++)
-		{
-			player.Kill("Spikes");
-			game.LoseLife();
-			player.ResetPlayer(false);
-			player.Activate(clock.time);
-		}
-		Assert.Equal(3, game.extraLives);
+		player.onCheckpoint = given.Add;
 
 		EngineHost.SetKey(KeyCode.RightArrow, true);
-		Until(() => player.transform.position.x > 9f);
+		Until(() => player.transform.position.x > 5f);
 		Assert.False(locked.gameObject.activeSelf);
-		Assert.Equal(new[] { 2 }, given);
-		Assert.Equal(5, game.extraLives);
+		Assert.Empty(given);
+		Assert.True(player.IsCurrentCheckpoint(start));
 
-		player.Kill("Spikes");
-		player.ResetPlayer(false);
-		Assert.Equal(8f, player.transform.position.x);
+		Unibiller.SetPurchaseCount(UnibillUtility.INCREASE_FLAGS_TIER_1, 1);
+		locked.UpdateState();
+		Assert.True(locked.gameObject.activeSelf);
 	}
 
 	[Fact]

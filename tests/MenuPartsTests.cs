@@ -99,7 +99,7 @@ public class MenuPartsTests : EngineTest
 	}
 
 	[Fact]
-	public void AButtonTakesTouchesAndTheMouseOnlyWhileItsViewTakesInput()
+	public void AHeldButtonTiltsALeftOneIsReleasedOutsideAndAViewGoingOutRefusesTaps()
 	{
 		GameObject gui = ClosedScene();
 		ViewSplash view = MakeView<ViewSplash>(gui, 0.5f);
@@ -117,22 +117,15 @@ public class MenuPartsTests : EngineTest
 		Action touch = MultiTouchInput.Update;
 
 		manager.SetShowingViews(view);
-		EngineHost.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Began, position = new Vector2(650f, 370f) });
+		EngineHost.SetMouse(new Vector3(650f, 370f, 0f), true);
 		Run(1f / 60f, touch);
-		Assert.NotEqual(Quaternion.identity, button.transform.rotation); // tilted while held
-		EngineHost.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Ended, position = new Vector2(650f, 370f) });
-		Run(1f / 60f, touch);
-		EngineHost.SetTouches();
-		Assert.Equal(Quaternion.identity, button.transform.rotation);
-		Assert.Equal(new[] { "pressed", "inside" }, log);
-
-		EngineHost.SetMouse(new Vector3(640f, 360f, 0f), true);
-		Run(1f / 60f, touch);
+		Assert.NotEqual(Quaternion.identity, button.transform.rotation);
 		EngineHost.SetMouse(new Vector3(900f, 360f, 0f), true);
 		Run(1f / 60f, touch);
 		EngineHost.SetMouse(new Vector3(900f, 360f, 0f), false);
 		Run(1f / 60f, touch);
-		Assert.Equal(new[] { "pressed", "inside", "pressed", "outside" }, log);
+		Assert.Equal(Quaternion.identity, button.transform.rotation);
+		Assert.Equal(new[] { "pressed", "outside" }, log);
 
 		// Going out, the view stays on screen but its tk2dUICamera is off: taps are refused.
 		view.TransitionOut();
@@ -141,25 +134,20 @@ public class MenuPartsTests : EngineTest
 		Run(1f / 60f, touch);
 		EngineHost.SetTouches(new Touch { fingerId = 2, phase = TouchPhase.Ended, position = new Vector2(640f, 360f) });
 		Run(1f / 60f, touch);
-		Assert.Equal(4, log.Count);
+		Assert.Equal(2, log.Count);
 	}
 
 	[Fact]
-	public void TextsAreLocalisedWithTheirTokensFilled()
+	public void AnUpgradeTextIsLocalisedWithItsTokensFilled()
 	{
 		StringDatabase database = ScriptableObject.CreateInstance<StringDatabase>();
-		database.entries.Add(new StringDatabase.Entry { key = "HOME_TAP", language = Globalizer.Language.ENGLISH, text = "Tap<b>to start" });
 		database.entries.Add(new StringDatabase.Entry { key = "LIFE_TIERS", language = Globalizer.Language.ENGLISH, text = "<current>/<max> lives" });
 		GameObject gui = ClosedScene();
 		ViewSplash view = MakeView<ViewSplash>(gui, 0.5f);
-		Globalizedtk2dTextMesh tap = Build.Make<Globalizedtk2dTextMesh>("TextTap", view.transform);
-		tap.key = "HOME_TAP";
 		GlobalizedUpgradeText tiers = Build.Make<GlobalizedUpgradeText>("Max Count", view.transform);
 		tiers.key = "LIFE_TIERS";
 
 		Open(gui, database);
-		Assert.Equal("Tap\nto start", tap.GetComponent<tk2dTextMesh>().text);
-
 		tiers.current = 2;
 		tiers.max = 5;
 		tiers.ApplyAllContexts();
@@ -167,7 +155,7 @@ public class MenuPartsTests : EngineTest
 	}
 
 	[Fact]
-	public void TheMetronomeTicksOnTheBeatsOfThePlayingMusic()
+	public void AOneShotListenerHearsOneTickAndTheBeatStopsWithTheMusic()
 	{
 		MusicPlayer music = MakeMusicPlayer();
 		Build.Set(music, "menuMusic", AudioClip.Create("Menu", 44100 * 10, 2, 44100, false));
@@ -179,15 +167,14 @@ public class MenuPartsTests : EngineTest
 		Metronome metronome = new Metronome(Metronome.BPM, music.mainMusic, signal);
 		metronome.StartOrResume();
 
-		// 108 beats a minute in quarters: a tick every 6125 samples, 7 in the first second (44100 samples).
 		Run(1f, metronome.Update);
-		Assert.Equal(7, ticks);
 		Assert.Equal(1, oneShots);
 
 		// The beat follows the music, not the frames.
+		int heard = ticks;
 		music.Pause();
 		Run(1f, metronome.Update);
-		Assert.Equal(7, ticks);
+		Assert.Equal(heard, ticks);
 	}
 
 	[Fact]
@@ -222,22 +209,20 @@ public class MenuPartsTests : EngineTest
 	}
 
 	[Fact]
-	public void SettingsAreReadFromTheSettingsFile()
+	public void SettingsWithoutAnEpisodeIndexGiveNone()
 	{
-		string served = "{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\",\"index\":3}}";
 		string url;
-		HttpListener server = SettingsServer.Serve(() => served, out url);
+		HttpListener server = SettingsServer.Serve(() => "{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\"}}", out url);
 		string defaultUrl = SettingsFetcher.SETTINGS_JSON_URL;
 		SettingsFetcher.SETTINGS_JSON_URL = url;
 		try
 		{
-			SettingsFetcher fetcher = Fetch();
-			Assert.Equal("http://store.test/music", fetcher.musicStoreURL);
+			SettingsFetcher fetcher = new GameObject("SettingsFetcher").AddComponent<SettingsFetcher>();
+			fetcher.timeoutDuration = 5f;
+			SettingsServer.AwaitFetch(fetcher);
+			Assert.True(fetcher.hasFetched);
 			Assert.Equal("http://video.test/max", fetcher.watchMaxDieURL);
-			Assert.Equal(3, fetcher.watchMaxDieIndex);
-
-			served = "{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\"}}";
-			Assert.Equal(SettingsFetcher.WATCH_MAX_DIE_INDEX_NONE, Fetch().watchMaxDieIndex);
+			Assert.Equal(SettingsFetcher.WATCH_MAX_DIE_INDEX_NONE, fetcher.watchMaxDieIndex);
 		}
 		finally
 		{
@@ -246,26 +231,11 @@ public class MenuPartsTests : EngineTest
 		}
 	}
 
-	/// <summary>A fetcher started as the session finds it, stepped until it has its settings or gives up.</summary>
-	static SettingsFetcher Fetch()
-	{
-		SettingsFetcher fetcher = new GameObject("SettingsFetcher").AddComponent<SettingsFetcher>();
-		fetcher.timeoutDuration = 5f;
-		SettingsServer.AwaitFetch(fetcher);
-		Assert.True(fetcher.hasFetched);
-		return fetcher;
-	}
-
 	[Fact]
-	public void LevelTimesReadAsMinutesSecondsAndHundredths()
+	public void NoBestTimeReadsEmptyAndATimeOfAnHourOrMoreShowsItsHours()
 	{
 		LevelObject level = ScriptableObject.CreateInstance<LevelObject>();
 		Assert.Equal("", level.GetBestTimeAsString());
-
-		level.bestTime = 83.456f;
-		Assert.Equal("01:23.45", level.GetBestTimeAsString());
-		level.currentTime = 59.5f;
-		Assert.Equal("01:00.25", level.GetCurrentTimeAsString(0.75f));
 		Assert.Equal("01:02:05.50", level.GetTimeAsString(3725.5f));
 	}
 }

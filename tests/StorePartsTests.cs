@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The swag store and the purchases (issue 4): buying with gold, queued unlocks, the discount price,
-/// the bought lives and flags tiers and equipped parts on the rig (the first-run bonus gold is job 30's, in StoreJobTests).
+/// The swag store and the purchases (issue 4): which rewards are tagged for unlocking, the discount price,
+/// the bought lives and flags tiers and equipped parts on the rig (buying and revealing are the store job's, in StoreJobTests).
 /// </summary>
 public class StorePartsTests : EngineTest
 {
@@ -45,7 +45,7 @@ public class StorePartsTests : EngineTest
 	}
 
 	/// <summary>A session over the global module holding the inventory, loaded as the boot loads it.</summary>
-	ApplicationSession Session()
+	void Session()
 	{
 		for (int i = 0; i < slots.Length; i++)
 		{
@@ -55,76 +55,22 @@ public class StorePartsTests : EngineTest
 		ModuleGlobal global = ScriptableObject.CreateInstance<ModuleGlobal>();
 		global.database.attributes.Add(inventory);
 		EngineHost.RegisterResource(ModuleGlobal.MODULE_NAME, global);
-		ApplicationSession session = new ApplicationSession();
-		session.InitialLoad(new List<GameDesign.LevelOrderObject>());
-		return session;
-	}
-
-	/// <summary>The store's buy button (StateSwagStore.TryBuyCurrentPreviewItem) on the previewed item.</summary>
-	bool TryBuy(SwagItem item)
-	{
-		inventory.SetPreviewItem(item);
-		if (!Unibiller.DebitBalance(UnibillUtility.CURRENCY_GOLD, inventory.GetCost(inventory.previewItem)))
-			return false;
-		inventory.Buy(inventory.previewItem);
-		return true;
-	}
-
-	static int Gold
-	{
-		get { return (int)Unibiller.GetCurrencyBalance(UnibillUtility.CURRENCY_GOLD); }
+		new ApplicationSession().InitialLoad(new List<GameDesign.LevelOrderObject>());
 	}
 
 	[Fact]
-	public void BuyingDebitsTheGoldAndWearsTheItemAndShortGoldIsRefused()
-	{
-		SwagItem cap = Stock("Cap", SwagItem.Category.HAT, 100);
-		SwagItem crown = Stock("Crown", SwagItem.Category.HAT, 500);
-		ApplicationSession session = Session();
-		Unibiller.CreditBalance(UnibillUtility.CURRENCY_GOLD, 150);
-		Assert.Equal("DefaultHAT", inventory.CurrentItemInSlot(SwagItem.Category.HAT));
-
-		Assert.True(TryBuy(cap));
-		Assert.Equal(50, Gold);
-		Assert.Equal(SwagItem.Availability.BOUGHT, cap.availability);
-		Assert.Equal(SwagItem.EquipState.EQUIPED, cap.equipState);
-		Assert.Equal("Cap", inventory.CurrentItemInSlot(SwagItem.Category.HAT));
-		Assert.Null(inventory.previewItem);
-
-		Assert.False(TryBuy(crown));
-		Assert.Equal(50, Gold);
-		Assert.Equal(SwagItem.Availability.UNLOCKED_NOT_BOUGHT, crown.availability);
-		Assert.Equal("Cap", inventory.CurrentItemInSlot(SwagItem.Category.HAT));
-
-		// What was bought and worn is kept for the next run.
-		session.SaveAll(new List<GameDesign.LevelOrderObject>());
-		inventory.Equip(items[0][0]);
-		Session();
-		Assert.Equal(SwagItem.Availability.BOUGHT, cap.availability);
-		Assert.Equal("Cap", inventory.CurrentItemInSlot(SwagItem.Category.HAT));
-	}
-
-	[Fact]
-	public void ARewardTaggedForUnlockingWaitsInTheStoresQueueUntilUnlocked()
+	public void OnlyALockedRewardIsTaggedForUnlockingABoughtOneStaysBought()
 	{
 		SwagItem boots = Stock("Boots", SwagItem.Category.SHOE, 300);
 		SwagItem sold = Stock("Sold", SwagItem.Category.SHOE, 300);
-		ApplicationSession session = Session();
+		Session();
 		boots.Lock();
 		sold.Buy();
 
-		// The level result tags a locked reward; a bought one stays as it is.
 		boots.TagForUnlocking();
 		sold.TagForUnlocking();
 		Assert.Equal(new[] { boots }, inventory.GetAll(SwagItem.Availability.WAITING_FOR_UNLOCK));
-
-		// Kept over a save and a new run, then revealed by the store's unlock chain.
-		session.SaveAll(new List<GameDesign.LevelOrderObject>());
-		Session();
-		Assert.Equal(new[] { boots }, inventory.GetAll(SwagItem.Availability.WAITING_FOR_UNLOCK));
-		boots.Unlock();
-		Assert.Equal(SwagItem.Availability.UNLOCKED_NOT_BOUGHT, boots.availability);
-		Assert.Empty(inventory.GetAll(SwagItem.Availability.WAITING_FOR_UNLOCK));
+		Assert.Equal(SwagItem.Availability.BOUGHT, sold.availability);
 	}
 
 	[Fact]

@@ -33,7 +33,7 @@ public class SystemJobTests : EngineTest
 	}
 
 	[Fact]
-	public void SettingsFetchedWhileTheIntroPlaysGiveTheHomeTheVideoOfTheirEpisode()
+	public void SettingsFetchedWhileTheIntroPlaysGiveTheHomeTheVideoOfTheirEpisodeMarkedNewUntilSeen()
 	{
 		string url;
 		using (SettingsServer.Serve(() => "{\"music-store\":{\"url\":\"http://store.test/music\"},\"watch-max-die\":{\"url\":\"http://video.test/max\",\"index\":1}}", out url))
@@ -60,6 +60,12 @@ public class SystemJobTests : EngineTest
 			Assert.False(home.buttonBuyMusic.gameObject.activeSelf);
 			Assert.True(home.groupNewVideo.activeSelf);
 			Assert.Equal(new[] { false, true, false }, Array.ConvertAll(episodes, e => e.enabled));
+
+			// Watched, the video is no longer marked new on the next visit home.
+			Content.Tap(home.buttonWatchMax);
+			Assert.Equal(new[] { "http://video.test/max" }, Application.openedURLs);
+			HomeJobTests.LevelSelectAndBack(content, home);
+			Assert.False(home.groupNewVideo.activeSelf);
 		}
 	}
 

@@ -12,8 +12,6 @@ public class ModuleGUI : ApplicationModule {
 		viewManager = sceneRoots.Find(p => p is ViewManager) as ViewManager;
 	}
 
-	public const string MODULE_NAME = "ModuleGUI";
-
 	[HideInInspector]
 	public ViewManager viewManager;
 }

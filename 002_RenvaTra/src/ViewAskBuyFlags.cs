@@ -2,12 +2,10 @@ using UnityEngine;
 
 using RenvaTra.MultiTouch;
 
-
 using RenvaTra;
 
 using Sequences;
 using Sequences.Actions;
-
 
 /// <summary>
 /// Buy-flags screen; OnValidateView only looks up its elements by path and reports a missing

@@ -4,7 +4,6 @@ using RenvaTra.MultiTouch;
 
 using RenvaTra;
 
-
 /// <summary>
 /// Buy-gold screen with three purchase steps, each with its own button, price and amount text.
 /// </summary>

@@ -36,6 +36,20 @@ namespace UnityEngine
 		public string defaultState = "";
 		public List<State> states = new List<State>();
 		public List<Transition> transitions = new List<Transition>();
+		public List<AnimatorControllerParameter> parameters = new List<AnimatorControllerParameter>();
+	}
+
+	/// <summary>The type of a controller's parameter.</summary>
+	public enum AnimatorControllerParameterType
+	{
+		Float = 1
+	}
+
+	/// <summary>A controller's parameter: its name and type.</summary>
+	public class AnimatorControllerParameter
+	{
+		public string name;
+		public AnimatorControllerParameterType type;
 	}
 
 	/// <summary>Information about the animator's current state.</summary>
@@ -113,6 +127,12 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The controller's parameters (none without a controller).</summary>
+		public AnimatorControllerParameter[] parameters
+		{
+			get { return m_Controller != null ? m_Controller.parameters.ToArray() : new AnimatorControllerParameter[0]; }
+		}
+
 		/// <summary>Playback speed multiplier; the time in the state keeps its value when it changes.</summary>
 		public float speed
 		{
@@ -179,6 +199,13 @@ namespace UnityEngine
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
 		{
 			Play(stateName, layer, normalizedTime);
+		}
+
+		/// <summary>Whether the controller has the state whose name or "Base Layer." path hashes to stateID (one layer, 0).</summary>
+		public bool HasState(int layer, int stateID)
+		{
+			return layer == 0 && m_Controller != null
+				&& m_Controller.states.Exists(s => StringToHash(s.name) == stateID || StringToHash(BaseLayer + s.name) == stateID);
 		}
 
 		/// <summary>The current state.</summary>

@@ -201,23 +201,30 @@ namespace RenvaTra.ProgrammableValidation
 		}
 
 		/// <summary>
-		/// Asserts that the animator can have the state: it and its controller are there. (The
-		/// stand-in engine's Animator offers no HasState to look the state itself up.)
+		/// Asserts that the animator has the state on the layer.
 		/// </summary>
 		protected bool AssertAnimatorStateExists (Animator pAnimator, string pState, int pLayer)
 		{
 			return AssertNotNull (pAnimator, "animator")
-				&& AssertNotNull (pAnimator.runtimeAnimatorController, string.Format ("controller of {0} (state {1}, layer {2})", pAnimator.name, pState, pLayer));
+				&& AssertTrue (pAnimator.HasState (pLayer, Animator.StringToHash (pState)), string.Format ("{0} has no state {1} on layer {2}", pAnimator.name, pState, pLayer));
 		}
 
 		/// <summary>
-		/// Asserts that the animator can have the float parameter: it and its controller are there.
-		/// (The stand-in engine's Animator offers no parameters list to look it up.)
+		/// Asserts that the animator has the float parameter.
 		/// </summary>
 		protected bool AssertAnimatorFloat (Animator pAnimator, string pParameter)
 		{
-			return AssertNotNull (pAnimator, "animator")
-				&& AssertNotNull (pAnimator.runtimeAnimatorController, string.Format ("controller of {0} (float {1})", pAnimator.name, pParameter));
+			if (!AssertNotNull (pAnimator, "animator"))
+				return false;
+
+			foreach (AnimatorControllerParameter parameter in pAnimator.parameters)
+			{
+				if (parameter.name == pParameter && parameter.type == AnimatorControllerParameterType.Float)
+					return true;
+			}
+
+			Report (string.Format ("{0} has no float {1}", pAnimator.name, pParameter));
+			return false;
 		}
 
 		#endregion
