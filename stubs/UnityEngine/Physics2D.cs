@@ -232,7 +232,7 @@ namespace UnityEngine
 		/// </summary>
 		private static Pair Touch(Entry a, Entry b)
 		{
-			if (a.body != null && ReferenceEquals(a.body, b.body))
+			if ((a.body != null && ReferenceEquals(a.body, b.body)) || (!IsDynamic(a.body) && !IsDynamic(b.body)))
 			{
 				return null;
 			}
@@ -240,12 +240,12 @@ namespace UnityEngine
 			bool trigger = a.collider.isTrigger || b.collider.isTrigger;
 			if (trigger)
 			{
-				if ((!IsDynamic(a.body) && !IsDynamic(b.body)) || ox <= 0f || oy <= 0f)
+				if (ox <= 0f || oy <= 0f)
 				{
 					return null;
 				}
 			}
-			else if ((!IsDynamic(a.body) && !IsDynamic(b.body)) || ox < -Skin || oy < -Skin || Math.Max(ox, oy) <= Skin)
+			else if (ox < -Skin || oy < -Skin || Math.Max(ox, oy) <= Skin)
 			{
 				return null;
 			}
