@@ -17,6 +17,8 @@ public class Content
 	public ApplicationRoot root;
 	/// <summary>What a job adds to the game's scene as it is built (before the scene is set up).</summary>
 	public Action<GameRoot> gameScene;
+	/// <summary>What a job changes on a store button as it is built (before it wakes).</summary>
+	public Action<GameObject> storeButton;
 
 	static readonly Type[] menuViews =
 	{
@@ -183,6 +185,8 @@ public class Content
 			Build.Set(Build.Part(go, typeof(SwagStoreItemButton), 0), "link", go.GetComponent<SwagItemStoreLink>());
 			go.GetComponent<SwagButtonListener>().listenTo = item;
 			Wire(go);
+			if (storeButton != null)
+				storeButton(go);
 			go.SetActive(true);
 			go.transform.SetParent(view.transform.Find("ItemStrip"), false);
 			go.transform.localPosition = new Vector3(x, 3f, 0f);

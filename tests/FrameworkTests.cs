@@ -142,4 +142,22 @@ public class FrameworkTests : EngineTest
 		Assert.Equal(new[] { "first", "second" }, log);
 		Assert.Equal(0, chain.Count);
 	}
+
+	[Fact]
+	public void ACrossfadeAfterTheMainSourceWasReturnedLeavesASourceHandedOnSinceAlone()
+	{
+		RenvaTra.Audio.Audio.Channel music = new RenvaTra.Audio.Audio.Channel("Music", false);
+		AudioClip jingle = AudioClip.Create("Jingle", 44100 * 10, 2, 44100, false);
+		// The main source and another one play, then both fade out and go back to the pool.
+		music.Play(AudioClip.Create("Menu", 44100 * 10, 2, 44100, false));
+		music.Play(jingle);
+		music.FadeOutAndReturnActive(0f);
+		EngineHost.Step();
+
+		music.Crossfade(AudioClip.Create("Game", 44100 * 10, 2, 44100, false), 1f, 1f);
+		AudioSource other = music.Play(jingle);
+		for (int i = 0; i < 90; i++) { EngineHost.Step(); }
+		Assert.Same(jingle, other.clip);
+		Assert.True(other.isPlaying);
+	}
 }

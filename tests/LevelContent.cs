@@ -134,10 +134,11 @@ public class LevelContent
 		return part;
 	}
 
-	/// <summary>Starts the program and goes, as a player does, from home to level select and taps this level's button.</summary>
+	/// <summary>Starts the program (unless it runs) and goes, as a player does, from home to level select and taps this level's button.</summary>
 	public StateGameRunning Play()
 	{
-		content.Home();
+		if (content.root == null)
+			content.Home();
 		Content.Frames(2);
 		Content.Tap(Object.FindObjectOfType<ViewHome>().buttonLevelSelect);
 		content.Reach<StateLevelSelect>();

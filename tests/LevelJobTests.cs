@@ -15,6 +15,9 @@ public class LevelJobTests : EngineTest
 	{
 		Content content = new Content();
 		LevelContent level = new LevelContent(content);
+		content.Home();
+		// The HUD's scene leaves out the optional hold-jump hint's out sequence.
+		Build.Set(Object.FindObjectOfType<ViewHome>().GetComponentInParent<ViewManager>().GetView<ViewGameRunning>(), "sequenceHoldOut", null);
 
 		level.Play();
 		Content.Frames(60);

@@ -170,6 +170,19 @@ public class MenuPartsTests : EngineTest
 		Run(1f, metronome.Update);
 		Assert.Equal(1, oneShots);
 
+		// A pause and resume part way through an atom (6125 samples, some 8.3 frames) keeps the part already played.
+		int atTick = ticks;
+		for (int i = 0; i < 30 && ticks == atTick; i++)
+			Run(1f / 60f, metronome.Update);
+		Run(4f / 60f, metronome.Update);
+		metronome.Pause();
+		metronome.StartOrResume();
+		atTick = ticks;
+		int frames = 0;
+		for (; frames < 30 && ticks == atTick; frames++)
+			Run(1f / 60f, metronome.Update);
+		Assert.InRange(frames, 4, 6);
+
 		// The beat follows the music, not the frames.
 		int heard = ticks;
 		music.Pause();

@@ -122,6 +122,8 @@ public class StoreJobTests : EngineTest
 		// A level's result left Boots waiting to be revealed in the store.
 		PlayerPrefs.SetString("swag", "{\"swag\":{\"Boots\":\"waitingForUnlock\"}}");
 		Content content = Shop();
+		// The Cap's button leaves out the second sale badge, as a button may.
+		content.storeButton = go => { if (go.name == "Cap") go.transform.Find("StateSale2").name = "NoSale2"; };
 		content.Home();
 		ViewSwagStore view = StoreView(content);
 		SwagItem cap = Find(content, "Cap"), crown = Find(content, "Crown"), boots = Find(content, "Boots");

@@ -59,12 +59,13 @@ public class StorePartsTests : EngineTest
 	}
 
 	[Fact]
-	public void OnlyALockedRewardIsTaggedForUnlockingABoughtOneStaysBought()
+	public void ARewardSavedLockedStaysLockedAndIsTaggedForUnlockingABoughtOneStaysBought()
 	{
 		SwagItem boots = Stock("Boots", SwagItem.Category.SHOE, 300);
 		SwagItem sold = Stock("Sold", SwagItem.Category.SHOE, 300);
+		// An earlier run saved the Boots locked.
+		PlayerPrefs.SetString("swag", "{\"swag\":{\"Boots\":\"locked\"}}");
 		Session();
-		boots.Lock();
 		sold.Buy();
 
 		boots.TagForUnlocking();
@@ -168,5 +169,31 @@ public class StorePartsTests : EngineTest
 		EngineHost.Step();
 		Assert.True(rig.head.transform.Find("Brim") == null);
 		Assert.True(rig.rightHand.transform.Find("Feather") == null);
+		// Hiding and showing an item that is off changes nothing.
+		cap.Hide();
+		cap.Show();
+		Assert.True(rig.head.transform.Find("Brim") == null);
+	}
+
+	[Fact]
+	public void AnItemWornOverTheDefaultsInASlotWithoutADefaultSynchs()
+	{
+		Build.Set(typeof(SwagInventory).GetField("special", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(inventory), "defaultItem", null);
+		SwagItem cape = Stock("Cape", SwagItem.Category.SPECIAL, 100);
+		cape.includeDefaultItemsSprites = true;
+		Session();
+		inventory.Buy(cape);
+		GameObject go = new GameObject("CapeSprite");
+		go.SetActive(false);
+		SwagPlayerApperance looks = go.AddComponent<SwagPlayerApperance>();
+		MeshRenderer sprite = go.AddComponent<MeshRenderer>();
+		sprite.enabled = false;
+		looks.listenTo = cape;
+		looks.swagInventory = inventory;
+		Build.Set(looks, "sprites", new Renderer[] { sprite });
+		go.SetActive(true);
+
+		looks.Synch();
+		Assert.True(sprite.enabled);
 	}
 }

@@ -233,6 +233,11 @@ public class SystemJobTests : EngineTest
 		Vector2 target = camera.WorldToScreenPoint(home.buttonSwagStore.transform.position);
 		try
 		{
+			// The pointer starts slow: two frames of the stick move it a few pixels, not full speed's 33 a frame.
+			InputControlHost.SetHeld(InputControlType.LeftStickRight, true);
+			Content.Frames(2);
+			InputControlHost.SetHeld(InputControlType.LeftStickRight, false);
+			Assert.InRange(ControllerEmulatedFingerSession.pointerPosition.x, 640.5f, 650f);
 			PadTo(target);
 			Assert.InRange(Vector2.Distance(target, ControllerEmulatedFingerSession.pointerPosition), 0f, 30f);
 			Assert.Equal((Vector3)ControllerEmulatedFingerSession.pointerPosition, Object.FindObjectOfType<ViewPointer>().transform.Find("Pointer").localPosition);

@@ -69,9 +69,8 @@ public class BeatSequence : PVMonoBehaviour
                 new ChainReactionLerpEvent<float>( 0.0f, 1.0f, elements[ savedIndex ].beatAtomTransitionDuration * c_beatAtommDivisionLength,
 						Mathf.Lerp,
 						lerpValue => {
-							// The curve reshapes the straight-line step from this target to the
-							// next.
-							moveTransform.localPosition = targets[savedIndex] + transitionCurve.Evaluate( lerpValue ) * ( Vector2.Lerp( targets[savedIndex], targets[savedIndex+1], lerpValue ) - targets[savedIndex] );
+							// The curve gives the share of the step from this target to the next.
+							moveTransform.localPosition = targets[savedIndex] + transitionCurve.Evaluate( lerpValue ) * ( targets[savedIndex+1] - targets[savedIndex] );
 						}
 					)
 				);

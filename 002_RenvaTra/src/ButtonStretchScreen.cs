@@ -72,9 +72,9 @@ public class ButtonStretchScreen : InputListener
         height *= cam.ScreenExtents.height;
 
         boxCollider.size = new Vector3(width, height, 1);
-        // The centre still starts from left and down, so reversed bounds place the box from those
-        // edges, not from the lower values.
-        boxCollider.center = new Vector3((width * 0.5f) + (left * cam.ScreenExtents.width), (height * 0.5f) + (down * cam.ScreenExtents.height), 1);
+        // The centre starts from the lower of each pair of edges, so reversed bounds cover the
+        // same span.
+        boxCollider.center = new Vector3((width * 0.5f) + (Mathf.Min(left, right) * cam.ScreenExtents.width), (height * 0.5f) + (Mathf.Min(down, up) * cam.ScreenExtents.height), 1);
    }
 
    void OnDrawGizmos()

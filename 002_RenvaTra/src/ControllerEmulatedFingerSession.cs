@@ -13,7 +13,7 @@ public class ControllerEmulatedFingerSession : FingerSession
 	static float maxSensitivity = 2000f;
 	static Vector2 pointerPositionDelta;
 	static float movingDuration;
-	static float timeToMaxSensitivity;
+	static float timeToMaxSensitivity = 1f;
 	static TwinStickMenuInput input = new TwinStickMenuInput();
 
 	/// <summary>

@@ -59,8 +59,8 @@ public class Fireball : PVMonoBehaviour, IPlayerKiller
 	void Start()
 	{
 	    // Starts on a random frame so several fireballs do not flicker in sync; Range with ints
-	    // excludes the top value, so the last frame is never chosen.
-	    spriteAnimator.PlayFromFrame(Random.Range(0, spriteAnimator.CurrentClip.frames.Length - 1));
+	    // excludes the top value, so Length gives every frame a chance.
+	    spriteAnimator.PlayFromFrame(Random.Range(0, spriteAnimator.CurrentClip.frames.Length));
 	}
 
     public void Deativate()

@@ -35,9 +35,12 @@ public class LevelButton : DefaultButton, System.IComparable<LevelButton> {
             textButton.color = tColor;
         }
 
+        // With no level there is nothing to paint or time.
+        if (levelObject == null)
+            return;
+
         // 1000000000 is the best-time value checked here to mean no time recorded; zero fewest
-        // deaths is passed as the second flag. This line also runs when levelObject is null and
-        // then throws.
+        // deaths is passed as the second flag.
         painting.Setup(levelObject.bestTime != 1000000000f, levelObject.fewestDeaths == 0);
 
         SetTime();

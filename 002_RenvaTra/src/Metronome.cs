@@ -37,12 +37,13 @@ public class Metronome {
         // Atom length in 60 fps frames, e.g. 6125 / 44100 * 60 ≈ 8.33, matching the approximate
         // constant.
         animationFramesPerAtom = samplesPerAtom / (float)audioSource.clip.frequency * 60f;
+        // A full atom is loaded here and by Reset, so the first tick comes one atom after start.
+        sampleTimer = samplesPerAtom;
     }
 
     public void StartOrResume() {
         if (!timerActive) {
-            // Starting reloads a full atom, so the first tick comes one atom after start.
-            sampleTimer = samplesPerAtom;
+            // A resume keeps the part of the atom already counted, so ticks stay in phase.
             timerActive = true;
         }
     }

@@ -47,8 +47,8 @@ public class ObjectStretchScreen : PVMonoBehaviour {
         newScale.y *= newHeight / originalSize.y;
 
         transform.localScale = newScale;
-        // Centres the object in the covered region, at z = 1.
-        transform.localPosition = new Vector3(newWidth * 0.5f + left*cam.ScreenExtents.width, newHeight * 0.5f + down*cam.ScreenExtents.height, 1);
+        // Centres the object in the covered region, from the lower of each pair of edges, at z = 1.
+        transform.localPosition = new Vector3(newWidth * 0.5f + Mathf.Min(left, right)*cam.ScreenExtents.width, newHeight * 0.5f + Mathf.Min(down, up)*cam.ScreenExtents.height, 1);
     }
 
 }

@@ -39,17 +39,16 @@ public class SlicedSpriteStretchScreen : PVMonoBehaviour {
         newWidth *= cam.ScreenExtents.width;
         newHeight *= cam.ScreenExtents.height;
 
+        // Scale is reset before the ratio is taken, so the bounds match the dimensions at scale one.
+        transform.localScale = Vector3.one;
         Vector3 originalSize = GetComponent<Renderer>().bounds.size;
         
         Vector2 newScale = slicedSprite.dimensions;
 
-        // Ratio uses the renderer bounds, which already include the current transform scale.
         newScale.x *= newWidth / originalSize.x;
         newScale.y *= newHeight / originalSize.y;
 
         slicedSprite.dimensions = newScale;
-        // Scale is reset after the ratio has been taken from the scaled bounds.
-        transform.localScale = Vector3.one;
         transform.localPosition = new Vector3(newWidth * 0.5f + left*cam.ScreenExtents.width, newHeight * 0.5f + down*cam.ScreenExtents.height, 1);
     }
 }

@@ -35,7 +35,6 @@ public class SmoothFollow : MonoBehaviour
         goalPos = followTransform.position + followTransform.TransformDirection(offset);
 
         transform.position = Vector3.Lerp(transform.position, goalPos, Time.deltaTime * moveSpeed);
-        // Rotation uses moveSpeed as well; turnSpeed is not read.
-        transform.rotation = Quaternion.Lerp(transform.rotation, followTransform.rotation, Time.deltaTime * moveSpeed);
+        transform.rotation = Quaternion.Lerp(transform.rotation, followTransform.rotation, Time.deltaTime * turnSpeed);
 	}
 }

@@ -50,8 +50,8 @@ public class StateGameFinished : StateGUIBase
 
     private void TransitionToCredits()
     {
-        // Once the credits have begun, the transition never plays again.
-        if (creditsStarted)
+        // Once the transition or the credits have begun, the transition never plays again.
+        if (creditsStarted || transitionStarted)
         {
             return;
         }

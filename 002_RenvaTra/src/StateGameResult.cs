@@ -180,9 +180,8 @@ public class StateGameResult : StateGUIBase {
         viewGameResult.textTime.text = currentLevel.GetCurrentTimeAsString ();
         viewGameResult.textLevelNumber.text = currentLevel.levelNumber.ToString ();
 
-        // This compares the lifetime total of deaths, but the text otherwise shows only this run's
-        // deaths.
-        if (session.TotalDeaths >= 10000)
+        // This run's deaths, capped in the text at 9999.
+        if (session.gameSession.deaths >= 10000)
             viewGameResult.textDeaths.text = ">9999";
         else
             viewGameResult.textDeaths.text = string.Format("x {0}", session.gameSession.deaths.ToString () );

@@ -45,8 +45,8 @@ public class SwagButtonListener : SwagItemListener
 
 		// State images
 		Transform transLocked = this.GetElement<Transform>("*/StateLocked");
-		// Any state group may be absent, leaving its field null; the handlers below still call
-		// SetActive on them without checking.
+		// Any state group may be absent, leaving its field null; the handlers below skip a null
+		// group.
 		if (transLocked != null)
 		{
 			groupLocked = transLocked.gameObject;
@@ -158,7 +158,7 @@ public class SwagButtonListener : SwagItemListener
 	{
 		// A locked item hides its artwork and shows only the lock state.
 		spriteMasterSprites.SetActive(false);
-		groupLocked.SetActive(true);
+		if (groupLocked != null) groupLocked.SetActive(true);
 	}
 
 	protected override void OnUnlock(SignalObject item)
@@ -166,8 +166,8 @@ public class SwagButtonListener : SwagItemListener
 		sequenceUnlock.Play();
 
 		spriteMasterSprites.SetActive(true);
-		groupLocked.SetActive(false);
-		groupUnlocked.SetActive(true);
+		if (groupLocked != null) groupLocked.SetActive(false);
+		if (groupUnlocked != null) groupUnlocked.SetActive(true);
 	}
 
 	protected override void OnBuy(SignalObject item)
@@ -175,11 +175,11 @@ public class SwagButtonListener : SwagItemListener
 		// Buying also clears both sale badges, since an owned item is no longer on sale.
 		sequenceBuy.Play();
 
-		groupUnlocked.SetActive(false);
-		groupPurchased.SetActive(true);
+		if (groupUnlocked != null) groupUnlocked.SetActive(false);
+		if (groupPurchased != null) groupPurchased.SetActive(true);
 
-		groupSale.SetActive(false);
-		groupSaleAd.SetActive(false);
+		if (groupSale != null) groupSale.SetActive(false);
+		if (groupSaleAd != null) groupSaleAd.SetActive(false);
 	}
 
 	protected override void OnEquip(SignalObject item)
@@ -206,34 +206,34 @@ public class SwagButtonListener : SwagItemListener
 
 	protected override void OnPreview(SignalObject item)
 	{
-		groupSelected.SetActive(true);
+		if (groupSelected != null) groupSelected.SetActive(true);
 	}
 
 	protected override void OnEndPreview(SignalObject item)
 	{
-		groupSelected.SetActive(false);
+		if (groupSelected != null) groupSelected.SetActive(false);
 	}
 
 	protected override void OnBeginSale(SignalObject item)
 	{
-		groupSale.SetActive(true);
+		if (groupSale != null) groupSale.SetActive(true);
 		sequenceSale.Play();
 	}
 
 	protected override void OnEndSale(SignalObject item)
 	{
-		groupSale.SetActive(false);
+		if (groupSale != null) groupSale.SetActive(false);
 	}
 
 	protected override void OnBeginSaleAd(SignalObject item)
 	{
-		groupSaleAd.SetActive(true);
+		if (groupSaleAd != null) groupSaleAd.SetActive(true);
 		sequenceSaleAd.Play();
 	}
 
 	protected override void OnEndSaleAd(SignalObject item)
 	{
-		groupSaleAd.SetActive(false);
+		if (groupSaleAd != null) groupSaleAd.SetActive(false);
 	}
 
 	/// <summary>

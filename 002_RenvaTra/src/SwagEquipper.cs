@@ -98,13 +98,17 @@ public class SwagEquipper : SwagItemListener
 
     protected override void OnHide( RenvaTra.Signals.SignalObject item )
     {
-        // Requires an earlier Include or Equip, because collection is null until then.
-        collection.Hide();
+        // Without an earlier Include or Equip there is no collection to hide or show.
+        if( collection != null ) {
+            collection.Hide();
+        }
     }
 
     protected override void OnShow( RenvaTra.Signals.SignalObject item )
     {
-        collection.Show();
+        if( collection != null ) {
+            collection.Show();
+        }
     }
 
     /// <summary>

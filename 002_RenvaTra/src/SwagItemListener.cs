@@ -96,9 +96,11 @@ public abstract class SwagItemListener : PVMonoBehaviour
 
                     if (listenTo.includeDefaultItemsSprites)
                     {
-                        // Raises INCLUDE on the default item of the same category. This fails if
-                        // that slot has no default item.
-                        swagInventory.GetDefaultItems().Find((SwagItem x) => { return x.category == listenTo.category; }).Invoke(SwagItemDefault.INCLUDE);
+                        // Raises INCLUDE on the default item of the same category, if that slot
+                        // has one.
+                        SwagItem defaultItem = swagInventory.GetDefaultItems().Find((SwagItem x) => { return x != null && x.category == listenTo.category; });
+                        if (defaultItem != null)
+                            defaultItem.Invoke(SwagItemDefault.INCLUDE);
                     }
 
                     break;

@@ -77,8 +77,8 @@ public class TrapElectricityOnOff : TickReceiverAnimator
         for (int i = 1; i <= numberOfSpriteAnimators; i++)
         {
             // A random starting frame keeps several traps from flickering in step. The upper bound
-            // is exclusive, so the last frame is never chosen.
-            spriteAnimators[i - 1].PlayFromFrame(Random.Range(0, spriteAnimators[i - 1].CurrentClip.frames.Length - 1));
+            // is exclusive, so Length gives every frame a chance.
+            spriteAnimators[i - 1].PlayFromFrame(Random.Range(0, spriteAnimators[i - 1].CurrentClip.frames.Length));
         }
     }
 

@@ -64,9 +64,8 @@ public class TrapFire : AbstractTrapStatic
     {
         for (int i = 1; i <= numberOfSpriteAnimators; i++)
         {
-            // A random starting frame desynchronises the fire loops; the last frame is never
-            // chosen.
-            spriteAnimators[i - 1].PlayFromFrame(Random.Range(0, spriteAnimators[i - 1].CurrentClip.frames.Length - 1));
+            // A random starting frame desynchronises the fire loops; any frame may be chosen.
+            spriteAnimators[i - 1].PlayFromFrame(Random.Range(0, spriteAnimators[i - 1].CurrentClip.frames.Length));
         }
     }
 

@@ -72,8 +72,8 @@ public class TrapPress : TickReceiverAnimator
         {
             bool beatValue = beatPattern.pattern[GetWrappedBeatIndex(wrappedOffset + beatPatternIndex)];
 
-            // After a hit, beats are counted down for the offset length before the pattern is read
-            // again.
+            // After a hit, ticks are skipped while waitBeats is above the next state's offset, so the
+            // next read is the beat after this one.
             if (beatValue)
                 waitBeats = wrappedOffset;
 

@@ -162,10 +162,10 @@ public class UserProfile
                 items[i].Unlock();
                 items[i].Buy();
             }
-            else
+            else if (value != LOCKED)
             {
-                // Any other value, including a missing entry or the saved LOCKED value, ends up
-                // unlocked, not locked.
+                // Any other value, including a missing entry, ends up unlocked; a saved LOCKED
+                // value keeps the item locked.
                 items[i].Unlock();
             }
         }

@@ -144,8 +144,10 @@ public class ViewGameRunning : View
 		protected override void OnViewEnabled ()
 		{
 				// Snap the hold-jump hint to its hidden end state so it does not linger from a
-				// previous session.
-				sequenceHoldOut.SampleEnd ();
+				// previous session. The sequence is optional in the scene, as in ShowHoldJump.
+				if (sequenceHoldOut) {
+						sequenceHoldOut.SampleEnd ();
+				}
 		}
 
 		protected override void OnViewDisabled ()

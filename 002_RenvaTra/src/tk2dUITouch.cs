@@ -25,8 +25,8 @@ public struct tk2dUITouch
 		phase = touch.phase;
 		fingerId = touch.fingerId;
 		position = touch.position;
-		deltaPosition = deltaPosition; // calculate delta position in LateUpdate
-		deltaTime = deltaTime; // calculate delta time in LateUpdate
+		deltaPosition = touch.deltaPosition; // calculate delta position in LateUpdate
+		deltaTime = touch.deltaTime; // calculate delta time in LateUpdate
 	}
 
 	/*! Touch phase */

@@ -129,6 +129,11 @@ namespace RenvaTra.Audio
 				obj.volume = Volume;
 				obj.loop = false;
 				obj.name = string.Format("AudioSource[{0}] Free", Name);
+				// A returned main source is no longer the main one, so Crossfade takes a new one.
+				if (obj == _mainAudioSource)
+				{
+					_mainAudioSource = null;
+				}
 			}
 			
 			private AudioSource CreateAudio(AudioSource pPrefab)
@@ -145,10 +150,9 @@ namespace RenvaTra.Audio
 			private AudioSource CreateAudioSourceGameObject()
 			{
 				GameObject gameObject = new GameObject("AudioSource");
-				// Created inactive; SetupAudio activates it when it is handed out.
+				// Created inactive; SetupAudio activates it when it is handed out. CreateAudio keeps it
+				// across scene loads when the channel asks for that.
 				gameObject.SetActive(false);
-				
-				GameObject.DontDestroyOnLoad(gameObject);
 				
 				return gameObject.AddComponent<AudioSource>();
 			}
