@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Tells whether the device can reach a network before a job that needs one starts.
+/// Tells whether the device can reach a network.
 /// </summary>
 public static class CheckInternetConnection
 {

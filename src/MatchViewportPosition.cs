@@ -12,7 +12,7 @@ public class MatchViewportPosition {
     private Transform sourceTransform;
 
     /// <summary>
-    /// These are never changed in the shown code, so all three axes are always copied.
+    /// These are never changed, so all three axes are always copied.
     /// </summary>
     private bool matchX = true;
     private bool matchY = true;

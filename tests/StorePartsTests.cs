@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The swag store and the purchases (issue 4): which rewards are tagged for unlocking, the discount price,
+/// The swag store and the purchases: which rewards are tagged for unlocking, the discount price,
 /// the bought lives and flags tiers and equipped parts on the rig (buying and revealing are the store job's, in StoreJobTests).
 /// </summary>
 public class StorePartsTests : EngineTest
