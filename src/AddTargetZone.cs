@@ -31,7 +31,7 @@ public class AddTargetZone : TriggerZoneBase
 		{
 			// Looked up on first use; requires an object tagged FollowCamera with a FollowCamera
 			// component.
-			followCamera = GameObject.FindWithTag("FollowCamera").GetComponent<FollowCamera>();
+			followCamera = GameObject.FindWithTag(FollowCamera.TAG).GetComponent<FollowCamera>();
 		}
 
 		foreach (Transform addTarget in addTargets)
@@ -46,7 +46,7 @@ public class AddTargetZone : TriggerZoneBase
 
 		if (followCamera == null)
 		{
-			followCamera = GameObject.FindWithTag("FollowCamera").GetComponent<FollowCamera>();
+			followCamera = GameObject.FindWithTag(FollowCamera.TAG).GetComponent<FollowCamera>();
 		}
 
 		foreach (Transform addTarget in addTargets)

@@ -39,9 +39,9 @@ public class LevelButton : DefaultButton, System.IComparable<LevelButton> {
         if (levelObject == null)
             return;
 
-        // 1000000000 is the best-time value checked here to mean no time recorded; zero fewest
+        // TIME_NONE is the best-time value checked here to mean no time recorded; zero fewest
         // deaths is passed as the second flag.
-        painting.Setup(levelObject.bestTime != 1000000000f, levelObject.fewestDeaths == 0);
+        painting.Setup(levelObject.bestTime != LevelObject.TIME_NONE, levelObject.fewestDeaths == 0);
 
         SetTime();
     }

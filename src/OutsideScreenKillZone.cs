@@ -24,8 +24,7 @@ public class OutsideScreenKillZone : KillZone
 		// Looked up on first use; requires an object tagged FollowCamera.
 		if (followCamera == null)
 		{
-			var follow = GameObject.FindWithTag("FollowCamera");
-			followCamera = follow.GetComponent<FollowCamera>();
+			followCamera = GameObject.FindWithTag(FollowCamera.TAG).GetComponent<FollowCamera>();
 		}
 
 		followCamera.RemoveTarget(player.cameraTarget);

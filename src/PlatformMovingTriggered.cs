@@ -260,7 +260,7 @@ public class PlatformMovingTriggered : TickReceiverBase
 
 	void OnDrawGizmos()
 	{
-		if (pathNodes == null || pathNodes.Length < 2)
+		if (pathNodes == null || pathNodes.Length < MIN_NODES)
 		{
 			return;
 		}

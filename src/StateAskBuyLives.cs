@@ -58,7 +58,7 @@ public class StateAskBuyLives : StateGUIBase
 
         viewAskBuyLives.textLifeUpgrade.current = UnibillUtility.OwnedLifeTiers();
         // Owned tiers are shown against a fixed maximum of 5.
-        viewAskBuyLives.textLifeUpgrade.max = 5;
+        viewAskBuyLives.textLifeUpgrade.max = UnibillUtility.LIFE_TIERS;
         viewAskBuyLives.textLifeUpgrade.ApplyAllContexts();
 
         viewAskBuyLives.buttonBack.onReleaseInside = x => ReturnToState();
@@ -68,11 +68,11 @@ public class StateAskBuyLives : StateGUIBase
 
         viewAskBuyLives.textMaxLivesCost.text = UnibillUtility.ItemToPrice(nextLivesTier);
 
-        int a = gameDesign.GetMaxLives();
-        int b = gameDesign.GetMaxLivesNextTier();
+        int maxLives = gameDesign.GetMaxLives();
+        int maxLivesNextTier = gameDesign.GetMaxLivesNextTier();
 
-        viewAskBuyLives.textLivesCurrent.SetRange(a, b);
-        viewAskBuyLives.textLivesMax.SetRange(a, b);
+        viewAskBuyLives.textLivesCurrent.SetRange(maxLives, maxLivesNextTier);
+        viewAskBuyLives.textLivesMax.SetRange(maxLives, maxLivesNextTier);
 
         // A null next tier means there is nothing higher to buy. The increase text and buy button
         // are hidden, and the loop switches to the maxed animation.

@@ -14,7 +14,7 @@ public class StateLevelSelect : StateGUIBase
 
     private GameDesign gameDesign;
 
-    private int menuMusic = 1;
+    private int menuMusic = (int)MusicPlayer.Stem.HOME_MENU;
 
     public StateLevelSelect()
     {
@@ -50,12 +50,12 @@ public class StateLevelSelect : StateGUIBase
 
             // A level is unlocked when it has no required level or the required level has a
             // recorded best time; 1e9 marks a time that was never set.
-            bool unlocked = button.levelObject.requiredLevel == null ? true : !(button.levelObject.requiredLevel.bestTime == 1e9f);
+            bool unlocked = button.levelObject.requiredLevel == null ? true : !(button.levelObject.requiredLevel.bestTime == LevelObject.TIME_NONE);
             button.Setup(unlocked);
 
             // A level counts toward time attack once it has any best time, and toward the one-life
             // challenge only if it was also finished with zero deaths.
-            if (button.levelObject.bestTime != 1e9f)
+            if (button.levelObject.bestTime != LevelObject.TIME_NONE)
             {
                 countTimeableLevels++;
 
@@ -78,24 +78,24 @@ public class StateLevelSelect : StateGUIBase
 
         // One unplayed level hides both challenges; any level finished with deaths hides only the
         // one-life challenge.
-        bool foreshadowingOneLifeChallenge = true;
-        bool foreshadowingTimeAttack = true;
+        bool oneLifeChallengeUnlocked = true;
+        bool timeAttackUnlocked = true;
         for (int i = 0; i < gameDesign.levels.Count; i++)
         {
             LevelObject levelObject = gameDesign.levels[i].level;
-            if (levelObject.bestTime == 1e9f)
+            if (levelObject.bestTime == LevelObject.TIME_NONE)
             {
-                foreshadowingOneLifeChallenge = false;
-                foreshadowingTimeAttack = false;
+                oneLifeChallengeUnlocked = false;
+                timeAttackUnlocked = false;
                 break;
             }
             else if (levelObject.fewestDeaths > 0)
             {
-                foreshadowingOneLifeChallenge = false;
+                oneLifeChallengeUnlocked = false;
             }
         }
 
-        if (foreshadowingOneLifeChallenge)
+        if (oneLifeChallengeUnlocked)
         {
             viewLevelSelect.foreshadowingOneLifeChallenge.SetActive(false);
             viewLevelSelect.buttonOneLifeChallenge.gameObject.SetActive(true);
@@ -119,7 +119,7 @@ public class StateLevelSelect : StateGUIBase
             };
         }
 
-        if (foreshadowingTimeAttack)
+        if (timeAttackUnlocked)
         {
             viewLevelSelect.foreshadowingTimeAttack.SetActive(false);
             viewLevelSelect.buttonTimeAttack.gameObject.SetActive(true);

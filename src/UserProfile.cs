@@ -301,9 +301,9 @@ public class UserProfile
                 }
                 else
                 {
-                    // 1e9 means never completed; the furthest-level check below relies on this
+                    // TIME_NONE means never completed; the furthest-level check below relies on this
                     // exact value.
-                    obj.level.bestTime = 1e9f;
+                    obj.level.bestTime = LevelObject.TIME_NONE;
                 }
 
                 if (node[LEVELS][obj.level.name].PropertyExists(DEATHS))
@@ -338,7 +338,7 @@ public class UserProfile
 
                 // Only levels with a saved time count, and the highest levelNumber among them
                 // becomes the resume level.
-                if (obj.level.bestTime != 1e9f)
+                if (obj.level.bestTime != LevelObject.TIME_NONE)
                 {
                     if (furthest == null || obj.level.levelNumber > furthest.levelNumber)
                     {
@@ -348,7 +348,7 @@ public class UserProfile
             }
             else
             {
-                obj.level.bestTime = 1e9f;
+                obj.level.bestTime = LevelObject.TIME_NONE;
                 obj.level.fewestDeaths = -1;
                 obj.level.goldDiminishingReturns = 1f;
                 obj.level.lastCompletedDate = new DateTime();
