@@ -30,13 +30,13 @@ public class Metronome {
         this.signal = signal;
         this.audioSource = audioSource;
 
-        // Despite the name this is beats per second, e.g. 108 / 60 = 1.8.
-        float secondsPerBeat = bpm / 60f;
+        // Beats per second, e.g. 108 / 60 = 1.8.
+        float beatsPerSecond = bpm / 60f;
         // Samples per quarter beat, e.g. 44100 / (1.8 * 4) = 6125.
-        samplesPerAtom = audioSource.clip.frequency / (secondsPerBeat * (float)BEAT_DIVISIONS);
+        samplesPerAtom = audioSource.clip.frequency / (beatsPerSecond * BEAT_DIVISIONS);
         // Atom length in 60 fps frames, e.g. 6125 / 44100 * 60 ≈ 8.33, matching the approximate
         // constant.
-        animationFramesPerAtom = samplesPerAtom / (float)audioSource.clip.frequency * 60f;
+        animationFramesPerAtom = samplesPerAtom / audioSource.clip.frequency * 60f;
         // A full atom is loaded here and by Reset, so the first tick comes one atom after start.
         sampleTimer = samplesPerAtom;
     }
@@ -87,7 +87,7 @@ public class Metronome {
     private void ResolveBeat() {
         signal.Invoke();
         // Listeners in the "OneShot" group are removed after each tick so they fire only once.
-        signal.ClearListeners("OneShot");
+        signal.ClearListeners(SignalMetronomeTick.ONE_SHOT);
 
         // Beat index cycles 0 to 3.
         beatAtomCounterIndex = (beatAtomCounterIndex += 1) % BEAT_DIVISIONS;
@@ -100,7 +100,6 @@ public class Metronome {
     public float GetTimeUntilNextBeat() {
         // Remaining samples converted to seconds using the clip's sample rate.
         float sampleTimerNormalized = (sampleTimer % samplesPerAtom);
-        float someValue = sampleTimerNormalized / (float)audioSource.clip.frequency;
-        return someValue;
+        return sampleTimerNormalized / audioSource.clip.frequency;
     }
 }

@@ -63,10 +63,10 @@ public class MusicStem : PVMonoBehaviour {
 		}
 		
 		// Fraction of fadeTime elapsed; with fadeTime 1 and 0.25 s gone the curve is read at 0.25.
-		float lerp = ( ( float )timeProvider.Now() - ( float )startFadeTime ) / fadeTime;
+		float lerp = ( timeProvider.Now() - startFadeTime ) / fadeTime;
         float animationCurveLerp = fadeCurve.Evaluate( lerp );
         
-        float fromVolume = ( float )startFadeVolume;
+        float fromVolume = startFadeVolume;
 		
 		if ( playState == PlayState.FADE_OUT )
 		{
@@ -75,14 +75,14 @@ public class MusicStem : PVMonoBehaviour {
 		
 		// The curve scales the gap between baseVolume and the start volume; fading out, that start
 		// is mirrored about 1 and the change turns negative.
-		float deltaVolume = animationCurveLerp * ( baseVolume - ( float ) fromVolume );
+		float deltaVolume = animationCurveLerp * ( baseVolume - fromVolume );
         
         if ( playState == PlayState.FADE_OUT )
         {
             deltaVolume *= -1;
         }
 		
-		stem.volume = ( float ) startFadeVolume + deltaVolume;
+		stem.volume = startFadeVolume + deltaVolume;
         
 		// Stops once the fade time has run out, leaving the last computed volume in place.
 		if ( lerp >= 1.0f )

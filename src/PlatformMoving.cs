@@ -155,11 +155,11 @@ public class PlatformMoving : TickReceiverBase, IPlayerKiller
 					if(destination == startPosition)
 					{
 						origin = startPosition;
-						destination = (Vector2) target.position;
+						destination = target.position;
 					}
 					else
 					{
-						origin = (Vector2) target.position;
+						origin = target.position;
 						destination = startPosition;
 					}
 				}

@@ -54,7 +54,7 @@ public class SwagEquipper : SwagItemListener
 
         // Works on a copy parented under this equipper, so the template itself is never applied or
         // destroyed.
-        GameObject part = GameObject.Instantiate( listenTo.partCollection.gameObject ) as GameObject;
+        GameObject part = GameObject.Instantiate( listenTo.partCollection.gameObject );
         part.transform.parent = transform;
         collection = part.GetComponent<SwagItemPartCollection>();
 

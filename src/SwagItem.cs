@@ -90,8 +90,7 @@ public class SwagItem : SignalObject
             var languages = Globalizer.usedLanguages;
             for (var i = 0; i < languages.Length; i++)
             {
-                var s = stringDatabase.GetFirstMatch(localizedNameKey, languages[i]);
-                if (string.IsNullOrEmpty(s))
+                if (string.IsNullOrEmpty(stringDatabase.GetFirstMatch(localizedNameKey, languages[i])))
                 {
                     pHandler(new OperationResultMessage()
                     {

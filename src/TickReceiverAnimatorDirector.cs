@@ -135,8 +135,7 @@ public class TickReceiverAnimatorDirector : MonoBehaviour
 		while(activeAnimators.Count > 0 && activeAnimators.Peek().transform.position.x-referencePoint.position.x < deactivationDistance)
 		{
 			// Deactivate this animator and forget it
-			TickReceiverAnimator t = activeAnimators.Dequeue();
-			t.Deactivate();
+			activeAnimators.Dequeue().Deactivate();
 		}
 	}
 	

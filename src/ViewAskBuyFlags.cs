@@ -46,14 +46,14 @@ public class ViewAskBuyFlags : View
 		// A missing clip is reported to the handler but does not stop the lookups that follow.
 		if(adAnimation != null && adAnimation.GetClip(animationMaxedLoop) == null)
 		{
-			pResultHandler(new RenvaTra.InCommon.OperationResultMessage{success = false, source = this, message = string.Format("animation {0} doesn't excist in animator {1}", animationMaxedLoop, ((Object)adAnimation).name)});
+			pResultHandler(new RenvaTra.InCommon.OperationResultMessage{success = false, source = this, message = string.Format("animation {0} doesn't excist in animator {1}", animationMaxedLoop, adAnimation.name)});
 		}
 
 		Transform buyButtonTransform = GetElement<Transform>("*/GroupButtonBuy");
 		// groupBuyButton is left as it was when the path is not found.
 		if(buyButtonTransform != null)
 		{
-			groupBuyButton = ((Component)buyButtonTransform).gameObject;
+			groupBuyButton = buyButtonTransform.gameObject;
 		}
 		
 		textFlagsCurrent = GetElement<TickingTk2dText>("*/TextFlagsCurrent");

@@ -48,14 +48,14 @@ public class ViewAskBuyLives : View
 		// or wrong name fails validation here.
 		if(adAnimation != null && adAnimation.GetClip(animationMaxedLoop) == null)
 		{
-			pResultHandler(new RenvaTra.InCommon.OperationResultMessage{success = false, source = this, message = string.Format("animation {0} doesn't excist in animator {1}", animationMaxedLoop, ((Object)adAnimation).name)});
+			pResultHandler(new RenvaTra.InCommon.OperationResultMessage{success = false, source = this, message = string.Format("animation {0} doesn't excist in animator {1}", animationMaxedLoop, adAnimation.name)});
 		}
 
 		Transform buyButtonTransform = GetElement<Transform>("*/GroupButtonBuy");
 		// groupBuyButton is left as it was when the path is not found.
 		if(buyButtonTransform != null)
 		{
-			groupBuyButton = ((Component)buyButtonTransform).gameObject;
+			groupBuyButton = buyButtonTransform.gameObject;
 		}
 		
 		textLivesCurrent = GetElement<TickingTk2dText>("*/TextLivesCurrent");

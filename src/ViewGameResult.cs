@@ -145,9 +145,7 @@ public class ViewGameResult : View
 				// Pairs by position: the i-th sorted painting gets the level of the i-th design
 				// entry.
 				for(int i = 0; i < paintings.Length; i++){
-					LevelPainting painting = paintings[i];
-					GameDesign.LevelOrderObject levelOrder = gameDesign.levels[i];
-					painting.level = levelOrder.level;
+					paintings[i].level = gameDesign.levels[i].level;
 				}
 			}
 		}

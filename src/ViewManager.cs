@@ -58,8 +58,7 @@ public class ViewManager : SceneRoot, IApplyContextsReciever
 	[ContextMenu("Set Child Animations, auto:false")]
 	void SetChildAnimAutoFalse()
 	{
-		UnityEngine.Animation[] anis = GetComponentsInChildren<Animation>();
-		foreach( Animation a in anis )
+		foreach( Animation a in GetComponentsInChildren<Animation>() )
 		{
 			a.playAutomatically = false;
 		}

@@ -138,13 +138,13 @@ namespace RenvaTra.Audio
 			
 			private AudioSource CreateAudio(AudioSource pPrefab)
 			{
-				AudioSource newGameObjectAsset = CreateAudioSourceGameObject();
+				AudioSource newAudioSource = CreateAudioSourceGameObject();
 				if (_dontDestroyOnload)
 				{
-					GameObject.DontDestroyOnLoad(newGameObjectAsset);
+					GameObject.DontDestroyOnLoad(newAudioSource);
 				}
 				
-				return newGameObjectAsset;
+				return newAudioSource;
 			}
 			
 			private AudioSource CreateAudioSourceGameObject()
@@ -157,9 +157,9 @@ namespace RenvaTra.Audio
 				return gameObject.AddComponent<AudioSource>();
 			}
 			
-			private void Return(AudioSource pAudioClip)
+			private void Return(AudioSource pAudioSource)
 			{
-				_audioSourcePool.Return(pAudioClip);
+				_audioSourcePool.Return(pAudioSource);
 			}
 			
 			public AudioSource Play(AudioClip pClip, float pDelay = 0)
