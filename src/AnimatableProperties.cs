@@ -23,18 +23,18 @@ public class AnimatableProperties : MonoBehaviour
 		public Func<DataType, DataType, bool> compare;
 		public Func<TargetType, DataType> get;
 		public Action<DataType, TargetType> set;
-		public Func<DataType> pick;
-		public Action<DataType> pock;
+		public Func<DataType> getSource;
+		public Action<DataType> setSource;
 
 		/// <summary>
-		/// Data flows from the source to the target: pick supplies the wanted value, and it is
+		/// Data flows from the source to the target: getSource supplies the wanted value, and it is
 		/// written only when the target's current value differs by Equals.
 		/// </summary>
 		public void Update()
 		{
-			if (!get((TargetType)target).Equals(pick()))
+			if (!get((TargetType)target).Equals(getSource()))
 			{
-				set(pick(), (TargetType)target);
+				set(getSource(), (TargetType)target);
 			}
 		}
 
@@ -42,7 +42,7 @@ public class AnimatableProperties : MonoBehaviour
 		{
 			// The opposite direction: copies the target's current value into the source, so
 			// enabling does not overwrite the sprite with a stale field.
-			pock(get((TargetType)target));
+			setSource(get((TargetType)target));
 		}
 	}
 	[Serializable]
@@ -90,8 +90,8 @@ public class AnimatableProperties : MonoBehaviour
 				compare = (a, b) => { return a == b; },
 				set = (p, target) => { target.color = p; },
 				get = target => target.color,
-				pick = () => color,
-				pock = p => color = p,
+				getSource = () => color,
+				setSource = p => color = p,
 				target = _sprite
 			}
 		};

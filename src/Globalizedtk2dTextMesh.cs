@@ -25,7 +25,7 @@ public class Globalizedtk2dTextMesh : PVMonoBehaviour, IApplyContextsReciever, I
     /// </summary>
     protected override void OnValidation (OperationResultHandler pOperationResultHandler)
     {
-        DoStuff(pOperationResultHandler);
+        ApplyLocalizedText(pOperationResultHandler);
     }
     #endregion
 
@@ -37,10 +37,10 @@ public class Globalizedtk2dTextMesh : PVMonoBehaviour, IApplyContextsReciever, I
 
     public void ApplyAllContexts()
     {
-        DoStuff(null);
+        ApplyLocalizedText(null);
     }
 
-    private void DoStuff(OperationResultHandler pOperationResultHandler)
+    private void ApplyLocalizedText(OperationResultHandler pOperationResultHandler)
     {
         // With no database, the text mesh keeps whatever text it already has.
         if (stringDatabase == null)

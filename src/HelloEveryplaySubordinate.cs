@@ -24,10 +24,10 @@ public abstract class HelloEveryplaySubordinate : PVMonoBehaviour
         {
             // Must match HelloEveryplay.TAG. With no such object, nothing registers and the
             // back-reference stays null.
-            var uiManagerGO = GameObject.FindGameObjectWithTag("HelloEveryplay");
-            if (uiManagerGO != null)
+            var helloEveryplayGO = GameObject.FindGameObjectWithTag("HelloEveryplay");
+            if (helloEveryplayGO != null)
             {
-                uiManagerGO.GetComponent<HelloEveryplay>().AddSubordinate(this);
+                helloEveryplayGO.GetComponent<HelloEveryplay>().AddSubordinate(this);
             }
         }              
     }

@@ -97,14 +97,14 @@ public class MusicPlayer : PVMonoBehaviour {
     /// </summary>
     public void RandomizeNextGameMusic()
     {
-        AudioClip lastLast = null;
+        AudioClip heldOutClip = null;
         if ( clipDeck.Count == 0 )
         {
             clipDeck.AddRange( randomMusic );
             if ( clipDeck.Contains( nextClip ) )
             {
                 clipDeck.Remove( nextClip );
-                lastLast = nextClip;
+                heldOutClip = nextClip;
             }
         }
         
@@ -112,8 +112,8 @@ public class MusicPlayer : PVMonoBehaviour {
         nextClip = clipDeck.Random();
         clipDeck.Remove( nextClip );
         
-        if ( lastLast != null ) {
-            clipDeck.Add( lastLast );
+        if ( heldOutClip != null ) {
+            clipDeck.Add( heldOutClip );
         }
     }
     

@@ -16,10 +16,10 @@ public class ObjectStretchScreen : PVMonoBehaviour {
     [SerializeField][Range(0, 1)] private float down;
 
     protected override void OnValidation(OperationResultHandler pResultHandler) {
-        StretchCollider();
+        StretchObject();
     }
 
-    private void StretchCollider() {
+    private void StretchObject() {
         if (cam == null) {
             cam = this.GetComponentInParents<tk2dCamera>();
         }

@@ -16,12 +16,12 @@ public class OrderedLayer : MonoBehaviour
         // chain.
         while (lTop.transform.parent != null)
         {
-            var hasParent = lTop.transform.parent.GetComponent<OrderedLayer>();
-            if (hasParent == null)
+            var parentLayer = lTop.transform.parent.GetComponent<OrderedLayer>();
+            if (parentLayer == null)
             {
                 return lTop;
             }
-            lTop = hasParent;
+            lTop = parentLayer;
         }
 
         return lTop;
@@ -33,12 +33,12 @@ public class OrderedLayer : MonoBehaviour
         int I = 0;
         while (lTop.transform.parent != null)
         {
-            var hasParent = lTop.transform.parent.GetComponent<OrderedLayer>();
-            if (hasParent == null)
+            var parentLayer = lTop.transform.parent.GetComponent<OrderedLayer>();
+            if (parentLayer == null)
             {
                 return I;
             }
-            lTop = hasParent;
+            lTop = parentLayer;
             I++;
         }
         return I;
@@ -96,9 +96,7 @@ public class OrderedLayer : MonoBehaviour
             // Position among siblings that carry OrderedLayer. Siblings without it are not
             // counted.
             var members = GetMemebersOfGroup();
-            var me = members.IndexOf(this);
-
-            return me;
+            return members.IndexOf(this);
         }
     }
 
@@ -208,14 +206,14 @@ public class OrderedLayer : MonoBehaviour
 
     void UpdateName(string pNumber, Transform tr)
     {
-        var viewness = tr.GetComponent<View>();
+        var view = tr.GetComponent<View>();
 
         string name = tr.name;
         // An object whose component is a subclass of View is renamed after that subclass. For
         // example, "7_Options" at index 2 of 12 becomes "02_Options".
-        if (viewness != null && viewness.GetType().Name != typeof(View).Name)
+        if (view != null && view.GetType().Name != typeof(View).Name)
         {
-            name = viewness.GetType().Name;
+            name = view.GetType().Name;
         }
 
         tr.name = string.Format("{0}_{1}", pNumber, RemovePrefix(name));

@@ -122,10 +122,10 @@ public class PlatformVanishing : TickReceiverAnimator
 		int hits = 0;
 		for (int i = 0; i < boxColliders2d.Length; i++)
 		{
-			Vector2 offset = (Vector2)boxColliders2d[i].transform.position + boxColliders2d[i].offset;
+			Vector2 center = (Vector2)boxColliders2d[i].transform.position + boxColliders2d[i].offset;
 			// Box corners use local scale only, so parent scale and rotation are ignored.
-			Vector2 bottomLeft = offset + new Vector2(-boxColliders2d[i].size.x * boxColliders2d[i].transform.localScale.x * 0.5f, -boxColliders2d[i].size.y * boxColliders2d[i].transform.localScale.y * 0.5f);
-			Vector2 topRight = offset + new Vector2(boxColliders2d[i].size.x * boxColliders2d[i].transform.localScale.x * 0.5f, boxColliders2d[i].size.y * boxColliders2d[i].transform.localScale.y * 0.5f);
+			Vector2 bottomLeft = center + new Vector2(-boxColliders2d[i].size.x * boxColliders2d[i].transform.localScale.x * 0.5f, -boxColliders2d[i].size.y * boxColliders2d[i].transform.localScale.y * 0.5f);
+			Vector2 topRight = center + new Vector2(boxColliders2d[i].size.x * boxColliders2d[i].transform.localScale.x * 0.5f, boxColliders2d[i].size.y * boxColliders2d[i].transform.localScale.y * 0.5f);
 			
 			// A one-slot buffer finds at most one player per collider.
 			hits = Physics2D.OverlapAreaNonAlloc(bottomLeft, topRight, playersInfrontOfPlatform, playerLayerMask);
@@ -158,10 +158,10 @@ public class PlatformVanishing : TickReceiverAnimator
 		Gizmos.color = Color.red;
 		foreach(var boxCollider2D in boxColliders2d)
 		{
-			Vector2 offset = (Vector2)boxCollider2D.transform.position + boxCollider2D.offset;
+			Vector2 center = (Vector2)boxCollider2D.transform.position + boxCollider2D.offset;
 			Vector2 size = new Vector2(boxCollider2D.size.x * boxCollider2D.transform.localScale.x, boxCollider2D.size.y * boxCollider2D.transform.localScale.y);
 			
-			Gizmos.DrawWireCube(offset, size);
+			Gizmos.DrawWireCube(center, size);
 		}
 	}
 

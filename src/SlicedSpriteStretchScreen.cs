@@ -19,10 +19,10 @@ public class SlicedSpriteStretchScreen : PVMonoBehaviour {
 
     protected override void OnValidation(OperationResultHandler pResultHandler) {
         slicedSprite = this.GetElement<tk2dSlicedSprite>();
-        StretchCollider();
+        StretchSprite();
     }
 
-    private void StretchCollider() {
+    private void StretchSprite() {
         if (cam == null) {
             cam = this.GetComponentInParents<tk2dCamera>();
         }
@@ -43,12 +43,12 @@ public class SlicedSpriteStretchScreen : PVMonoBehaviour {
         transform.localScale = Vector3.one;
         Vector3 originalSize = GetComponent<Renderer>().bounds.size;
         
-        Vector2 newScale = slicedSprite.dimensions;
+        Vector2 newDimensions = slicedSprite.dimensions;
 
-        newScale.x *= newWidth / originalSize.x;
-        newScale.y *= newHeight / originalSize.y;
+        newDimensions.x *= newWidth / originalSize.x;
+        newDimensions.y *= newHeight / originalSize.y;
 
-        slicedSprite.dimensions = newScale;
+        slicedSprite.dimensions = newDimensions;
         transform.localPosition = new Vector3(newWidth * 0.5f + left*cam.ScreenExtents.width, newHeight * 0.5f + down*cam.ScreenExtents.height, 1);
     }
 }

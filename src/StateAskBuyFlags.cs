@@ -57,18 +57,18 @@ public class StateAskBuyFlags : StateGUIBase
 
         var beforeFlagCount = 0;
         var afterFlagCount = 0;
-        var currentFlagsOwned = UnibillUtility.OwnedFlagTiers();
+        var ownedFlagTiers = UnibillUtility.OwnedFlagTiers();
         // Counts checkpoints, other than the start point, unlocked with the owned tiers versus one
         // more tier. E.g. tiers 1,1,2,3 with one owned gives 2 before and 3 after.
         for (int i = 0; i < levelRoot.checkpoints.Length; i++) {
             if (levelRoot.checkpoints[i] == levelRoot.playerStartPoint) {
                 continue;
             }
-            int requiresFlag = levelRoot.checkpoints[i].requiresFlagTier;
-            if (requiresFlag <= currentFlagsOwned) {
+            int requiredFlagTier = levelRoot.checkpoints[i].requiresFlagTier;
+            if (requiredFlagTier <= ownedFlagTiers) {
                 beforeFlagCount++;
             }
-            if (requiresFlag <= currentFlagsOwned + 1) {
+            if (requiredFlagTier <= ownedFlagTiers + 1) {
                 afterFlagCount++;
             }
         }
@@ -89,11 +89,11 @@ public class StateAskBuyFlags : StateGUIBase
 
         // Tier index is owned tiers plus one, so flagsForTier must have at least
         // OwnedFlagTiers()+1 entries or this indexing throws.
-        var currentFlagCountBeforePurchase = UnibillUtility.OwnedFlagTiers() + 1;
-        flagsOnTierBeforePurchase = gameDesign.flagsForTier[currentFlagCountBeforePurchase - 1];
+        var currentTierBeforePurchase = UnibillUtility.OwnedFlagTiers() + 1;
+        flagsOnTierBeforePurchase = gameDesign.flagsForTier[currentTierBeforePurchase - 1];
         var increaseAmount = afterFlagCount - beforeFlagCount;
         // The increase is shown only while a further tier exists in flagsForTier.
-        if (currentFlagCountBeforePurchase < gameDesign.flagsForTier.Length) {
+        if (currentTierBeforePurchase < gameDesign.flagsForTier.Length) {
             viewAskBuyFlags.textIncreaseNumber.text = string.Format("+{0}", increaseAmount);
             viewAskBuyFlags.textShowIncreasedNumber.text = string.Format("+{0}", increaseAmount);
         }
@@ -103,9 +103,8 @@ public class StateAskBuyFlags : StateGUIBase
         }
         // Both counters display the pre-purchase count; the post-purchase count is only passed
         // through SetRange.
-        var afterFlagCountRef = beforeFlagCount;
-        viewAskBuyFlags.textFlagsCurrent.text.text = afterFlagCountRef.ToString();
-        viewAskBuyFlags.textFlagsMax.text.text = afterFlagCountRef.ToString();
+        viewAskBuyFlags.textFlagsCurrent.text.text = beforeFlagCount.ToString();
+        viewAskBuyFlags.textFlagsMax.text.text = beforeFlagCount.ToString();
 
         moduleGUI.viewManager.SetShowingViews(viewGameRunning, viewAskBuyFlags, moduleGUI.viewManager.GetView<ViewPointer>());
     }

@@ -242,12 +242,12 @@ public class StateGameReset : StateGUIBase {
 
         // The player is eligible only when the current item in all six swag slots is marked
         // invisible. This is checked again on every reset.
-        session.gameSession.eligibleForInvisAchievement = session.swagInventory.GetCurrentInSlotSlot( SwagItem.Category.HAND ).invisible && 
-                                                            session.swagInventory.GetCurrentInSlotSlot( SwagItem.Category.HAT ).invisible &&
-                                                            session.swagInventory.GetCurrentInSlotSlot( SwagItem.Category.LEG ).invisible &&
-                                                            session.swagInventory.GetCurrentInSlotSlot( SwagItem.Category.SHOE ).invisible &&
-                                                            session.swagInventory.GetCurrentInSlotSlot( SwagItem.Category.SPECIAL ).invisible &&
-                                                            session.swagInventory.GetCurrentInSlotSlot( SwagItem.Category.TORSO ).invisible;
+        session.gameSession.eligibleForInvisAchievement = session.swagInventory.GetCurrentInSlot( SwagItem.Category.HAND ).invisible && 
+                                                            session.swagInventory.GetCurrentInSlot( SwagItem.Category.HAT ).invisible &&
+                                                            session.swagInventory.GetCurrentInSlot( SwagItem.Category.LEG ).invisible &&
+                                                            session.swagInventory.GetCurrentInSlot( SwagItem.Category.SHOE ).invisible &&
+                                                            session.swagInventory.GetCurrentInSlot( SwagItem.Category.SPECIAL ).invisible &&
+                                                            session.swagInventory.GetCurrentInSlot( SwagItem.Category.TORSO ).invisible;
     }
 
     void ResetPlayer () {

@@ -281,7 +281,7 @@ public class StateGameResult : StateGUIBase {
 
         var baseAward = gameDesign.baseRewardForLevelCompletion;
 
-        var difficultyMultiplier = session.gameSession.currentLevel.goldDiminishingReturns;
+        var diminishingReturnsMultiplier = session.gameSession.currentLevel.goldDiminishingReturns;
 
         var dailyMultiplier = 1f;
         var botmMultiplier = 1f;
@@ -312,7 +312,7 @@ public class StateGameResult : StateGUIBase {
 
         // For example, with base 100, botm 70, life 30, factor 1 and gold-frame multiplier 2, the
         // total is 400. The daily multiplier is applied on top of this.
-        var total = (baseAward + botmAward + lifeAward) * difficultyMultiplier * botmMultiplier;
+        var total = (baseAward + botmAward + lifeAward) * diminishingReturnsMultiplier * botmMultiplier;
 
         // The bonus text shows only the extra part from the daily multiplier. For example, total
         // 400 with multiplier 1.5 shows +200.

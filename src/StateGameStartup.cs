@@ -88,12 +88,12 @@ public class StateGameStartup : StateGUIBase
 			currentLevel = levelObject,
 			checkpointTime = 0f,
 			stopwatch = new SheStopWatch(session.sheTime),
-			eligibleForInvisAchievement = session.swagInventory.GetCurrentInSlotSlot(SwagItem.Category.HAND).invisible
-				&& session.swagInventory.GetCurrentInSlotSlot(SwagItem.Category.HAT).invisible
-				&& session.swagInventory.GetCurrentInSlotSlot(SwagItem.Category.LEG).invisible
-				&& session.swagInventory.GetCurrentInSlotSlot(SwagItem.Category.SHOE).invisible
-				&& session.swagInventory.GetCurrentInSlotSlot(SwagItem.Category.SPECIAL).invisible
-				&& session.swagInventory.GetCurrentInSlotSlot(SwagItem.Category.TORSO).invisible
+			eligibleForInvisAchievement = session.swagInventory.GetCurrentInSlot(SwagItem.Category.HAND).invisible
+				&& session.swagInventory.GetCurrentInSlot(SwagItem.Category.HAT).invisible
+				&& session.swagInventory.GetCurrentInSlot(SwagItem.Category.LEG).invisible
+				&& session.swagInventory.GetCurrentInSlot(SwagItem.Category.SHOE).invisible
+				&& session.swagInventory.GetCurrentInSlot(SwagItem.Category.SPECIAL).invisible
+				&& session.swagInventory.GetCurrentInSlot(SwagItem.Category.TORSO).invisible
 		};
 
 		// Level 1 begins a new challenge run, so the accumulated time is cleared only there.

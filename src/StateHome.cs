@@ -152,7 +152,7 @@ public class StateHome : StateGUIBase
 		}
 	}
 
-	private void QuitGame(FingerSession session = null)
+	private void QuitGame(FingerSession finger = null)
 	{
 		Application.Quit();
 	}

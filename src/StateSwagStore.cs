@@ -132,14 +132,14 @@ public class StateSwagStore : StateGUIBase
 				{
 					// Copy the loop index so each closure keeps its own item; capturing i directly
 					// would make every queued unlock use the final value.
-					int count = i;
-					float swipeTo = -viewSwagStore.GetXPositionOffItemButton(unlocks[count]);
+					int index = i;
+					float swipeTo = -viewSwagStore.GetXPositionOfItemButton(unlocks[index]);
 
 					unlockChain.AddAction(() => viewSwagStore.SwipeTo(swipeTo));
 					unlockChain.AddDelay(viewSwagStore.GetUnlockSwipeWait());
-					// The lambda reads unlocks[count] when it runs, not when it is queued, so the
+					// The lambda reads unlocks[index] when it runs, not when it is queued, so the
 					// array must not be replaced before the chain finishes.
-					unlockChain.AddAction(() => unlocks[count].Unlock());
+					unlockChain.AddAction(() => unlocks[index].Unlock());
 					unlockChain.AddDelay(viewSwagStore.unlockDelay);
 				}
 			}
@@ -147,7 +147,7 @@ public class StateSwagStore : StateGUIBase
 
 		if (discountItem != null)
 		{
-			float swipeTo = -viewSwagStore.GetXPositionOffItemButton(discountItem);
+			float swipeTo = -viewSwagStore.GetXPositionOfItemButton(discountItem);
 
 			unlockChain.AddAction(() => viewSwagStore.SwipeTo(swipeTo));
 		}
@@ -165,7 +165,7 @@ public class StateSwagStore : StateGUIBase
 
 		if (adDiscountItem != null)
 		{
-			float swipeTo = -viewSwagStore.GetXPositionOffItemButton(adDiscountItem);
+			float swipeTo = -viewSwagStore.GetXPositionOfItemButton(adDiscountItem);
 
 			unlockChain.AddAction(() => viewSwagStore.SwipeTo(swipeTo));
 
@@ -588,8 +588,7 @@ public class StateSwagStore : StateGUIBase
 		previousFingerPosX = from.x;
 
 		var world = viewSwagStore.GetComponent<Camera>().ScreenToWorldPoint(from);
-		float worldX = world.x;
-		previousFingerWorldPosX = worldX;
+		previousFingerWorldPosX = world.x;
 
 		// Arrows are disabled during a finger swipe so tab or arrow input cannot fight the drag.
 		viewSwagStore.DissableArrows();

@@ -324,8 +324,7 @@ public class SwagInventory : SignalObject
 
     public int GetNoSaleCost(SwagItem item)
     {
-        var cost = item.cost;
-        return cost;
+        return item.cost;
     }
 
     public string CurrentItemInSlot(SwagItem.Category slot)
@@ -422,8 +421,7 @@ public class SwagInventory : SignalObject
     /// </summary>
     public void Unequip(SwagItem.Category category)
     {
-        var slot = GetSlot(category);
-        slot.Unequip();
+        GetSlot(category).Unequip();
         Invoke(category.ToString());
 
         if (category == SwagItem.Category.TOMBSTONE)
@@ -471,7 +469,7 @@ public class SwagInventory : SignalObject
         return GetSlot(category).items;
     }
 
-    public SwagItem GetCurrentInSlotSlot(SwagItem.Category category)
+    public SwagItem GetCurrentInSlot(SwagItem.Category category)
     {
         return GetSlot(category).current;
     }

@@ -24,8 +24,7 @@ public class SwagPlayerApperance : SwagItemListener
         // Sets initial visibility from what the slot holds now, since no signal has fired yet.
         if(Application.isPlaying)
         {
-            var item = swagInventory.GetCurrentInSlotSlot(listenTo.category);
-            if (item == listenTo)
+            if (swagInventory.GetCurrentInSlot(listenTo.category) == listenTo)
                 OnEquip(null);
             else
                 OnUnequip(null);

@@ -34,7 +34,6 @@ public class SwagTombstoneChangeListener : PVMonoBehaviour
 
 	private void OnContentChange(SignalObject signal)
 	{
-		SwagItem eq = inventory.GetCurrentInSlotSlot(SwagItem.Category.TOMBSTONE);
-		pool.UpdateContents(eq, transform);
+		pool.UpdateContents(inventory.GetCurrentInSlot(SwagItem.Category.TOMBSTONE), transform);
 	}
 }

@@ -46,25 +46,25 @@ public class TrapElectricityOnOff : TickReceiverAnimator
     /// </summary>
     protected override bool IsBeatTrue()
     {
-        int wrappedOffset;
+        int beatOffset;
 
         if (off)
-            wrappedOffset = GetBeatOffset(ON_STATE);
+            beatOffset = GetBeatOffset(ON_STATE);
         else
-            wrappedOffset = GetBeatOffset(OFF_STATE);
+            beatOffset = GetBeatOffset(OFF_STATE);
 
         // After a toggle fires, waitBeats is set to the offset, so beats are counted down until
         // the look-ahead window catches up again.
-        if (waitBeats > wrappedOffset)
+        if (waitBeats > beatOffset)
             waitBeats--;
         else
         {
             // The pattern is read offset beats ahead so the switch starts early enough to line up
             // with the beat.
-            bool beatValue = beatPattern.pattern[GetWrappedBeatIndex(wrappedOffset + beatPatternIndex)];
+            bool beatValue = beatPattern.pattern[GetWrappedBeatIndex(beatOffset + beatPatternIndex)];
 
             if (beatValue)
-                waitBeats = wrappedOffset;
+                waitBeats = beatOffset;
 
             return beatValue;
         }

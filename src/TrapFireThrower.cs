@@ -74,24 +74,24 @@ public class TrapFireThrower : TickReceiverAnimator
 
     protected override bool IsBeatTrue()
     {
-        int wrappedOffset;
+        int beatOffset;
 
         // The look-ahead uses the state the next toggle will enter.
         if (inBool)
-            wrappedOffset = GetBeatOffset(PRESS_DOWN_STATE);
+            beatOffset = GetBeatOffset(PRESS_DOWN_STATE);
         else
-            wrappedOffset = GetBeatOffset(PRESS_UP_STATE);
+            beatOffset = GetBeatOffset(PRESS_UP_STATE);
 
-        if (waitBeats > wrappedOffset)
+        if (waitBeats > beatOffset)
             waitBeats--;
         else
         {
-            bool beatValue = beatPattern.pattern[GetWrappedBeatIndex(wrappedOffset + beatPatternIndex)];
+            bool beatValue = beatPattern.pattern[GetWrappedBeatIndex(beatOffset + beatPatternIndex)];
 
             // Wait out the offset length before reading the pattern again, so one true beat does
             // not trigger twice.
             if (beatValue)
-                waitBeats = wrappedOffset;
+                waitBeats = beatOffset;
 
             return beatValue;
         }

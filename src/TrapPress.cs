@@ -58,24 +58,24 @@ public class TrapPress : TickReceiverAnimator
 
     protected override bool IsBeatTrue()
     {
-        int wrappedOffset;
+        int beatOffset;
 
         // The look-ahead uses the offset of the state the next toggle will enter.
         if (up)
-            wrappedOffset = GetBeatOffset(PRESS_DOWN_STATE);
+            beatOffset = GetBeatOffset(PRESS_DOWN_STATE);
         else
-            wrappedOffset = GetBeatOffset(PRESS_UP_STATE);
+            beatOffset = GetBeatOffset(PRESS_UP_STATE);
 
-        if (waitBeats > wrappedOffset)
+        if (waitBeats > beatOffset)
             waitBeats--;
         else
         {
-            bool beatValue = beatPattern.pattern[GetWrappedBeatIndex(wrappedOffset + beatPatternIndex)];
+            bool beatValue = beatPattern.pattern[GetWrappedBeatIndex(beatOffset + beatPatternIndex)];
 
             // After a hit, ticks are skipped while waitBeats is above the next state's offset, so the
             // next read is the beat after this one.
             if (beatValue)
-                waitBeats = wrappedOffset;
+                waitBeats = beatOffset;
 
             return beatValue;
         }

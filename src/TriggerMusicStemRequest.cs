@@ -29,11 +29,11 @@ public class TriggerMusicStemRequest : TriggerZoneBase, IStemRequest
 		// Found only in play mode; with no MainMusic object the requests are silently skipped.
 		if (Application.isPlaying)
 		{
-			var gameObject = GameObject.FindGameObjectWithTag("MainMusic");
+			var mainMusicObject = GameObject.FindGameObjectWithTag("MainMusic");
 
-			if (gameObject != null)
+			if (mainMusicObject != null)
 			{
-				musicPlayer = gameObject.GetComponent<MusicPlayer>();
+				musicPlayer = mainMusicObject.GetComponent<MusicPlayer>();
 			}
 		}
 	}

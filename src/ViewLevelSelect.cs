@@ -31,13 +31,13 @@ public class ViewLevelSelect : View
 		{
 				selectionMarker = GetElement <SelectionMarker> ("*/SelectionMarker");
 
-				Transform placeFlagTransform = GetElement <Transform> ("*/ForeshadowingOneLifeChallenge");
-				if (placeFlagTransform != null) {
-						foreshadowingOneLifeChallenge = placeFlagTransform.gameObject;
+				Transform foreshadowingTransform = GetElement <Transform> ("*/ForeshadowingOneLifeChallenge");
+				if (foreshadowingTransform != null) {
+						foreshadowingOneLifeChallenge = foreshadowingTransform.gameObject;
 				}
-				placeFlagTransform = GetElement <Transform> ("*/ForeshadowingTimeAttack");
-				if (placeFlagTransform != null) {
-						foreshadowingTimeAttack = placeFlagTransform.gameObject;
+				foreshadowingTransform = GetElement <Transform> ("*/ForeshadowingTimeAttack");
+				if (foreshadowingTransform != null) {
+						foreshadowingTimeAttack = foreshadowingTransform.gameObject;
 				}
 				textForeshadowingOneLifeChallenge = GetElement<tk2dTextMesh> ("*/ForeshadowingOneLifeChallenge/Frame/Text");
 				textForeshadowingTimeAttack = GetElement<tk2dTextMesh> ("*/ForeshadowingTimeAttack/Frame/Text");

@@ -199,7 +199,7 @@ public class ViewSwagStore : View
 	/// The x of the item's button on the strip; the strip at minus that x shows the item in the
 	/// middle.
 	/// </summary>
-	public float GetXPositionOffItemButton(SwagItem item)
+	public float GetXPositionOfItemButton(SwagItem item)
 	{
 		SwagStoreItemButton button = Array.Find(swagButtons, b => b.item == item);
 
